@@ -241,7 +241,7 @@ namespace CadDraw
             string configpath = Application.ExecutablePath;
             // Cuts the executable file name off its full path, e.g. "C:\App\run.exe" becomes
             // "C:\App" and then "C:\App\Config\config.xml".
-            int position = configpath.LastIndexOf('\\');
+            int position = configpath.LastIndexOf(Path.DirectorySeparatorChar);
             configpath = configpath.Substring(0, position) + "\\Config\\config.xml";
             XmlDocument doc = new XmlDocument();
             doc.Load(configpath);

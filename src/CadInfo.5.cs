@@ -26,7 +26,7 @@ namespace CadDraw
             #region 文件拷贝，导出CAD
 
             string path = Application.ExecutablePath;
-            int n = path.LastIndexOf('\\');
+            int n = path.LastIndexOf(Path.DirectorySeparatorChar);
             string configPath = path.Substring(0, n) + @"\Config\config.xml";
             XmlDocument config = new XmlDocument();
             config.Load(configPath);

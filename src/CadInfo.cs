@@ -51,7 +51,7 @@ namespace CadDraw
         private void CAD_Load(object sender, EventArgs e)
         {
             string exePath = Application.ExecutablePath;
-            int index = exePath.LastIndexOf('\\');
+            int index = exePath.LastIndexOf(Path.DirectorySeparatorChar);
             // The config file is looked up next to the executable, not in the working directory.
             // For example, C:\Tools\CadDraw.exe reads C:\Tools\Config\config.xml.
             string configPath = exePath.Substring(0, index) + "\\Config\\config.xml";
@@ -188,15 +188,15 @@ namespace CadDraw
 
         /// <summary>
         /// The timer is switched off before the work starts, so a slow batch cannot start again on
-        /// the next tick. AutoCAD switches it back on when it finishes.
+        /// the next tick. AutoCADPass switches it back on when it finishes.
         /// </summary>
         private void TimerPro_Tick(object sender, EventArgs e)
         {
             TimerPro.Enabled = false;
-            AutoCAD(1, _cts.Token);
+            AutoCADPass(1, _cts.Token);
         }
 
-        private void AutoCAD(object temp, CancellationToken ct)
+        private void AutoCADPass(object temp, CancellationToken ct)
         {
             // DoEvents lets a pending pause click set the token before it is checked.
             Application.DoEvents();
@@ -223,7 +223,7 @@ namespace CadDraw
 
             // The config is reread on every pass, so edits to it take effect without a restart.
             string exePath = Application.ExecutablePath;
-            int index = exePath.LastIndexOf('\\');
+            int index = exePath.LastIndexOf(Path.DirectorySeparatorChar);
             string configPath = exePath.Substring(0, index) + "\\Config\\config.xml";
             XmlDocument xd = new XmlDocument();
             xd.Load(configPath);

@@ -7,7 +7,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using AutoCAD;
-using CadDrawModel.Constant;
 using Model;
 
 namespace CadDraw.Method

@@ -2149,7 +2149,7 @@ namespace CadDraw.Method
                         try
                         {
                             string exePath = Application.ExecutablePath;
-                            int index = exePath.LastIndexOf('\\');
+                            int index = exePath.LastIndexOf(Path.DirectorySeparatorChar);
                             string configFilePath = exePath.Substring(0, index) + "\\Config\\config.xml";
                             XmlDocument xmlDoc = new XmlDocument();
                             // With a null resolver, loading the config fetches no external

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
-using CadDraw.Model;
+using Model;
 
 namespace CadDraw.Method
 {
