@@ -604,7 +604,7 @@ namespace CadDraw
                     }
                     #endregion
                     #region 单体柜
-                    foreach (string singleId1 in singleId)
+                    foreach (string singleId1 in singleId.ToList().Where(id => singleId.Contains(id)))
                     {
                         List<ComposeGroup> tempGroup = new List<ComposeGroup>();
                         foreach (ComposeGroup cg in groups)
@@ -618,10 +618,8 @@ namespace CadDraw
                                 if (cg.VarList.Var[i].NickName == "Tzlx" && cg.VarList.Var[i].Value == "1")
                                 {
                                     tempGroup.Add(cg);
-                                    // This removes entries from the list being enumerated by the
-                                    // outer foreach, so the next step of that loop throws once an
-                                    // id has been removed; the break below only avoids this when
-                                    // the list becomes empty.
+                                    // The outer foreach runs over a copy and skips removed ids, so
+                                    // this group is not drawn again on its own.
                                     singleId.Remove(cg.NodeID);
                                     flag = 1;
                                 }

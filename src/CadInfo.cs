@@ -331,13 +331,13 @@ namespace CadDraw
                 {
                     isSucceed = false;
                 }
-                // The .xml is removed before the branch is chosen. That means the move back to
-                // .cxb in the failure branch only runs if this delete left the file in place.
-                File.Delete(FullXmlPath);
+                // The .xml is removed on success only, so the failure branch can move it back
+                // to .cxb and copy it to FalseFile.
                 string fileFullName = Path.GetFileName(CxbFile);
 
                 if (isSucceed)
                 {
+                    File.Delete(FullXmlPath);
                     XmlDocument xd = new XmlDocument();
                     xd.Load(CurrentDirectory + "\\XMLFilePath.xml");
                     XmlNode FilePath_CurrentSoft = xd.SelectSingleNode("./File");

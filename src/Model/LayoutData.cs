@@ -10,7 +10,7 @@ namespace Model
     {
         [XmlAttribute] public string OrderCode { get; set; }
         [XmlAttribute] public string ManuFactName { get; set; }
-        [XmlElement("ComposeGroup")] public List<ComposeGroup> ComposeGroup { get; set; }
+        [XmlElement("ComposeGroup")] public List<ComposeGroup> ComposeGroup { get; set; } = new List<ComposeGroup>();
     }
 
     /// <summary>
@@ -18,7 +18,7 @@ namespace Model
     /// </summary>
     public class ComposeList
     {
-        [XmlElement("ComposeGroup")] public List<ComposeGroup> ComposeGroup { get; set; }
+        [XmlElement("ComposeGroup")] public List<ComposeGroup> ComposeGroup { get; set; } = new List<ComposeGroup>();
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ namespace Model
         [XmlAttribute] public string z { get; set; }
         public Transform Transform { get; set; }
         public VarList VarList { get; set; }
-        [XmlElement("SingleGroup")] public List<SingleGroup> SingleGroup { get; set; }
+        [XmlElement("SingleGroup")] public List<SingleGroup> SingleGroup { get; set; } = new List<SingleGroup>();
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace Model
         [XmlAttribute] public string OpenDir { get; set; }
         public Transform Transform { get; set; }
         public VarList VarList { get; set; }
-        [XmlElement("Object")] public List<Object> Object { get; set; }
+        [XmlElement("Object")] public List<Object> Object { get; set; } = new List<Object>();
     }
 
     /// <summary>
@@ -77,8 +77,8 @@ namespace Model
         [XmlAttribute] public string AZ { get; set; }
         [XmlAttribute] public string DrawerFace { get; set; }
         public Transform Transform { get; set; }
-        [XmlElement("Var")] public List<Var> Var { get; set; }
-        [XmlElement("DrillData")] public List<DrillData> DrillData { get; set; }
+        [XmlElement("Var")] public List<Var> Var { get; set; } = new List<Var>();
+        [XmlElement("DrillData")] public List<DrillData> DrillData { get; set; } = new List<DrillData>();
         public CncCode CncCode { get; set; }
         public Material Material { get; set; }
         public FinishShape FinishShape { get; set; }
@@ -154,12 +154,12 @@ namespace Model
 
     public class VarList
     {
-        [XmlElement("Var")] public List<Var> Var { get; set; }
+        [XmlElement("Var")] public List<Var> Var { get; set; } = new List<Var>();
     }
 
     public class DrillData
     {
-        [XmlElement("SpecialDrill")] public List<SpecialDrill> SpecialDrill { get; set; }
+        [XmlElement("SpecialDrill")] public List<SpecialDrill> SpecialDrill { get; set; } = new List<SpecialDrill>();
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ namespace Model
     /// </summary>
     public class HoleShape
     {
-        [XmlElement("Shape")] public List<HoleShapeItem> Shape { get; set; }
+        [XmlElement("Shape")] public List<HoleShapeItem> Shape { get; set; } = new List<HoleShapeItem>();
     }
 
     public class HoleShapeItem

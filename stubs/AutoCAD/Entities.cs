@@ -217,7 +217,7 @@ namespace AutoCAD
         public string TextString { get; set; }
         public double Height { get; set; }
         public string StyleName { get; set; }
-        internal override string Details { get { return "text=\"" + TextString + "\" height=" + Geo.Num(Height) + " at=" + Geo.Str(P[0]); } }
+        internal override string Details { get { return "text=\"" + (TextString ?? "").Replace("\r", "").Replace("\n", "\\P") + "\" height=" + Geo.Num(Height) + " at=" + Geo.Str(P[0]); } }
     }
 
     public class AcadMText : AcadText
