@@ -882,7 +882,7 @@ namespace CadDraw
                                         if (width == 18)
                                             continue;
 
-                                        if (y1 < gtinfo[2] + lengths / 2)
+                                        if (y1 < gtinfo[1] + lengths / 2)
                                         {
                                             double[] p3 = new double[] { x1 + width / 2, y1 + width / 2, z1 };
                                             double[] p4 = new double[] { x1 + width / 2 + 80, y1 - 50, z1 };

@@ -1231,7 +1231,7 @@ namespace CadDraw
                                         double TagItemPanelListZ = Convert.ToDouble(item.Transform.z);
                                         if (TagItemPanelListWidth == 18)
                                         { continue; }
-                                        if (TagItemPanelListY < yuanzu[2] + length / 2)
+                                        if (TagItemPanelListY < yuanzu[1] + length / 2)
                                         {
                                             double[] PositionY = new double[3];
                                             double[] LineY = new double[3];
@@ -1946,7 +1946,7 @@ namespace CadDraw
                         Composeobj.ComposeGroupList = GroupList;
                         Composeobj.XMLpath = XMLpath;
                         Composeobj.OrderCode = OrderCode;
-                        Composeobj.savepath = RootPath;
+                        Composeobj.savepath = OutPutPath;
                         Composeobj.Draw();
 
                         CadInfo.RepeatSize Size = new CadInfo.RepeatSize();

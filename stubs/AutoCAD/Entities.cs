@@ -69,7 +69,7 @@ namespace AutoCAD
         public dynamic AddRegion(object curves)
         {
             AcadEntity curve = (AcadEntity)((Array)curves).GetValue(0);
-            return new object[] { Add(new AcadRegion(), curve.P.Select(p => (double[])p.Clone())) };
+            return new object[] { Add(new AcadRegion { Flat = curve is AcadLWPolyline }, curve.P.Select(p => (double[])p.Clone())) };
         }
         /// <summary>The region's points, and the same points moved by height along the region's normal.</summary>
         public Acad3DSolid AddExtrudedSolid(AcadRegion profile, double height, double taperAngle)
@@ -173,8 +173,17 @@ namespace AutoCAD
 
     public class AcadRegion : AcadEntity
     {
-        /// <summary>The unit normal of the region's outline (Newell's method), +Z when it is degenerate.</summary>
-        public double[] Normal { get { return Geo.Normal(P); } }
+        internal bool Flat;
+        /// <summary>The unit normal of the region's outline (Newell's method), +Z when it is degenerate.
+        /// A region made from a lightweight polyline faces +Z whichever way its vertices run.</summary>
+        public double[] Normal
+        {
+            get
+            {
+                double[] n = Geo.Normal(P);
+                return Flat && n[2] < 0 ? new[] { -n[0], -n[1], -n[2] } : n;
+            }
+        }
     }
 
     public class AcadLine : AcadEntity
