@@ -143,11 +143,22 @@ namespace AutoCAD
 
     public class Acad3DSolid : AcadEntity
     {
-        /// <summary>Subtraction and intersection keep this solid's extent; union takes in the other's. The operand is consumed.</summary>
+        /// <summary>The solids cut out of this one, kept as their corner points.</summary>
+        internal readonly List<List<double[]>> Cuts = new List<List<double[]>>();
+
+        /// <summary>Subtraction keeps this solid's extent and records the cut; union takes in the other's
+        /// points. The operand is consumed.</summary>
         public void Boolean(AcBooleanType operation, Acad3DSolid solidObject)
         {
             if (operation == AcBooleanType.acUnion) P.AddRange(solidObject.P);
+            if (operation == AcBooleanType.acSubtraction) Cuts.Add(solidObject.P);
             solidObject.Delete();
+        }
+        internal override void Apply(double[,] m)
+        {
+            base.Apply(m);
+            foreach (List<double[]> cut in Cuts)
+                for (int i = 0; i < cut.Count; i++) cut[i] = Geo.Apply(m, cut[i]);
         }
         /// <summary>Copies of the solid in rows along Y, columns along X and levels along Z.</summary>
         public object ArrayRectangular(int numberOfRows, int numberOfColumns, int numberOfLevels, double distBetweenRows, double distBetweenColumns, double distBetweenLevels)
@@ -167,7 +178,13 @@ namespace AutoCAD
         }
         internal override string Details
         {
-            get { object min, max; GetBoundingBox(out min, out max); return "box=" + Geo.Str((double[])min) + "-" + Geo.Str((double[])max); }
+            get
+            {
+                object min, max;
+                GetBoundingBox(out min, out max);
+                return "box=" + Geo.Str((double[])min) + "-" + Geo.Str((double[])max) + string.Concat(Cuts.Select(c =>
+                    " cut=" + Geo.Str(Enumerable.Range(0, 3).Select(i => c.Min(p => p[i])).ToArray()) + "-" + Geo.Str(Enumerable.Range(0, 3).Select(i => c.Max(p => p[i])).ToArray())));
+            }
         }
     }
 
