@@ -374,11 +374,11 @@ namespace CadDraw
 
             var timestr = System.DateTime.Now.ToString("yyyyMMddHHmmss");
             string dqurl = orderroute + @"\" + FileName;
-            if (!outpath)
+            if (!outpath && outacad)
             {
-                // With a savepath and AutoSaveCad on, output goes to a folder named by the
-                // 14-digit timestamp. An existing folder of that name is deleted with its contents
-                // and recreated.
+                // With a savepath and AutoSaveCad on, the outacad drawing goes to a folder named by
+                // the 14-digit timestamp. An existing folder of that name is deleted with its
+                // contents and recreated. Otherwise savepath is the drawing's own file.
                 if (savepath != null && Convert.ToBoolean(rootNode.SelectSingleNode("./AutoSaveCad").InnerText))
                 {
                     dqurl = orderroute + @"\" + timestr;
