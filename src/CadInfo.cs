@@ -113,7 +113,7 @@ namespace CadDraw
             textBox2.Text = OutPutPath;
             textBoxLib.Text = CxmtLibPath;
 
-            CadInfo.CxmtLibPath = CxmtLibPath;
+            Method.BuiltMethod.CynenorLibPath = CadInfo.CxmtLibPath = CxmtLibPath;
         }
 
         public void startCAD(Object obj)

@@ -26,6 +26,7 @@ namespace CadDraw.Tests
                 Assert.Equal(0, apps[0].Documents.Count);
             });
             Assert.Equal("/data/lib", CadInfo.CxmtLibPath);
+            Assert.Equal("/data/lib", CadDraw.Method.BuiltMethod.CynenorLibPath);
         }
 
         [Fact]
