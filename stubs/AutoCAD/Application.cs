@@ -19,12 +19,11 @@ namespace AutoCAD
         public void ZoomExtents() { }
     }
 
-    public class AcadDocuments : IEnumerable
+    public class AcadDocuments
     {
         private readonly AcadApplication app;
         internal readonly List<AcadDocument> List = new List<AcadDocument>();
         internal AcadDocuments(AcadApplication app) { this.app = app; }
-        public int Count { get { return List.Count; } }
         /// <summary>A new empty drawing; the template is not read.</summary>
         public AcadDocument Add(string template = null)
         {
@@ -33,7 +32,6 @@ namespace AutoCAD
             return doc;
         }
         public void Close() { List.Clear(); }
-        public IEnumerator GetEnumerator() { return List.GetEnumerator(); }
     }
 
     public class AcadDocument
@@ -92,7 +90,6 @@ namespace AutoCAD
     public class AcadLayers : IEnumerable
     {
         private readonly List<AcadLayer> list = new List<AcadLayer>();
-        public int Count { get { return list.Count; } }
         public AcadLayer Add(string name)
         {
             AcadLayer layer = list.Find(l => l.Name == name);
@@ -119,11 +116,9 @@ namespace AutoCAD
 
     public class AcadAcCmColor
     {
-        public int Red { get; private set; }
-        public int Green { get; private set; }
-        public int Blue { get; private set; }
-        public void SetRGB(int red, int green, int blue) { Red = red; Green = green; Blue = blue; }
-        public override string ToString() { return Red + "," + Green + "," + Blue; }
+        private int red, green, blue;
+        public void SetRGB(int red, int green, int blue) { this.red = red; this.green = green; this.blue = blue; }
+        public override string ToString() { return red + "," + green + "," + blue; }
     }
 
     public class AcadLayout

@@ -45,7 +45,7 @@ namespace AutoCAD
         }
         public AcadMText AddMText(object insertionPoint, double width, string text)
         {
-            return Add(new AcadMText { TextString = text, Width = width }, new[] { Geo.Pt(insertionPoint) });
+            return Add(new AcadMText { TextString = text }, new[] { Geo.Pt(insertionPoint) });
         }
         public AcadDimAligned AddDimAligned(object extLine1Point, object extLine2Point, object textPosition)
         {
@@ -109,7 +109,7 @@ namespace AutoCAD
         internal readonly List<double[]> P = new List<double[]>();
         internal AcadBlock Owner;
         public string Handle { get; internal set; }
-        public string Layer { get; set; }
+        internal string Layer;
         public AcadAcCmColor TrueColor { get; set; }
 
         public void Move(object fromPoint, object toPoint) { Apply(Geo.Translation(Geo.Sub(Geo.Pt(toPoint), Geo.Pt(fromPoint)))); }
@@ -205,7 +205,6 @@ namespace AutoCAD
 
     public class AcadLine : AcadEntity
     {
-        public double[] StartPoint { get { return (double[])P[0].Clone(); } }
         public double[] EndPoint { get { return (double[])P[1].Clone(); } }
     }
 
@@ -240,16 +239,13 @@ namespace AutoCAD
 
     public class AcadText : AcadEntity
     {
-        public string TextString { get; set; }
+        internal string TextString;
         public double Height { get; set; }
         public string StyleName { get; set; }
         internal override string Details { get { return "text=\"" + (TextString ?? "").Replace("\r", "").Replace("\n", "\\P") + "\" height=" + Geo.Num(Height) + " at=" + Geo.Str(P[0]); } }
     }
 
-    public class AcadMText : AcadText
-    {
-        public double Width { get; set; }
-    }
+    public class AcadMText : AcadText { }
 
     public class AcadPoint : AcadEntity
     {
@@ -292,7 +288,7 @@ namespace AutoCAD
         {
             Name = name; this.extents = extents; this.insertion = insertion; scale = new[] { x, y, z };
         }
-        public string Name { get; private set; }
+        internal readonly string Name;
         public double XScaleFactor { get { return scale[0]; } set { scale[0] = value; } }
         public double YScaleFactor { get { return scale[1]; } set { scale[1] = value; } }
         public double ZScaleFactor { get { return scale[2]; } set { scale[2] = value; } }

@@ -23,7 +23,6 @@ namespace CadDraw.Tests
                 List<AcadApplication> apps = Field<List<AcadApplication>>(form, "AcadApp");
                 Assert.Equal(2, apps.Count);
                 Assert.True(apps[0].Visible);
-                Assert.Equal(0, apps[0].Documents.Count);
             });
             Assert.Equal("/data/lib", CadInfo.CxmtLibPath);
             Assert.Equal("/data/lib", CadDraw.Method.BuiltMethod.CynenorLibPath);
