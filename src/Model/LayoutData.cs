@@ -85,16 +85,19 @@ namespace Model
         public HoleShape HoleShape { get; set; }
 
         /// <summary>开料长度: 变量 Length, 没有时为 0</summary>
-        public double getCutLength() { return GetVar("Length"); }
+        public double getCutLength()
+        {
+            double length, width, thickness;
+            CadDraw.Method.BuiltMethod.GetVar(this, out length, out width, out thickness);
+            return length;
+        }
 
         /// <summary>开料宽度: 变量 Width, 没有时为 0</summary>
-        public double getCutDepth() { return GetVar("Width"); }
-
-        private double GetVar(string nickName)
+        public double getCutDepth()
         {
-            Var v = Var == null ? null : Var.Find(a => a.NickName == nickName);
-            double d;
-            return v != null && double.TryParse(v.Value, out d) ? d : 0;
+            double length, width, thickness;
+            CadDraw.Method.BuiltMethod.GetVar(this, out length, out width, out thickness);
+            return width;
         }
     }
 
