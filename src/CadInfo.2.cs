@@ -251,24 +251,25 @@ namespace CadDraw
             FrameWidth = Convert.ToDouble(rootNode.SelectSingleNode("./FrameWidth").InnerText);
             ColorSetNode = rootNode.SelectNodes("./Color/Value");
             string directory = null;
+            ifsuccess = true;
             try
             {
                 DrawHoleSiteNew(XMLpath, AcadApp, directory, false, true, configpath, null, 0);
             }
             catch
             {
-                // A failure in the preview step is swallowed here; ifsuccess set to false is
-                // overwritten with true further down when the data file loads.
+                // A failure in the preview step is swallowed here, and ifsuccess stays false
+                // while the group drawings are still made.
                 ifsuccess = false;
             }
             SceneBOM sceneBOM = LocalCacheFactoy.FromFile<SceneBOM>(XMLpath);
             ComposeList composeList = LocalCacheFactoy.FromFile<ComposeList>(XMLpath);
             List<ComposeGroup> list = new List<ComposeGroup>();
             // The scene BOM is preferred when present; otherwise the compose list is used. If both
-            // are null, composeList.ComposeGroup throws before the check below is reached.
+            // are null, the list is null and the check below reports the damaged file.
             if (sceneBOM == null)
             {
-                list = composeList.ComposeGroup;
+                list = composeList?.ComposeGroup;
             }
             else
             {
@@ -303,7 +304,6 @@ namespace CadDraw
                     }
                     if (!Directory.Exists(fileOutPath)) Directory.CreateDirectory(fileOutPath);
                 }
-                ifsuccess = true;
                 #region 新生成
                 XmlNode groupNode = doc.SelectSingleNode("RootNode/IsGroup");
                 string groupType = groupNode != null ? groupNode.InnerText : "0";

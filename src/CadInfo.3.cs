@@ -107,15 +107,17 @@ namespace CadDraw
                   MessageBoxIcon.Information,
                     MessageBoxDefaultButton.Button1,
                     MessageBoxOptions.DefaultDesktopOnly);
+                    if (IsCADrun) { _applicationObject.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                     return;
                 }
             }
             catch (Exception ex)
             {
-                // Errors from the DTE setup are only logged. Execution then continues with
-                // whatever AcadDoc holds, and AcadDoc is still null if Documents.Add was never
-                // reached.
+                // Errors from the DTE setup are logged. The drawing is then opened without the
+                // hidden window, which is quit at the end only if it was created.
                 LogHelper.WriteLog(typeof(CadDraw.CadInfo), "无法获取到CAD应用程序！" + ex.Message);
+                IsCADrun = _applicationObject != null;
+                AcadDoc = (AcadDocument)AcadApp.Documents.Add(doortemplate);
             }
 
             AcadApp.WindowState = AutoCAD.AcWindowState.acMax;
@@ -268,8 +270,7 @@ namespace CadDraw
                                 double x = Convert.ToDouble(t.x);
                                 double y = Convert.ToDouble(t.y);
                                 double z = Convert.ToDouble(t.z);
-                                // The third test repeats y, so z is not range-checked here.
-                                if (Math.Abs(x) > 1000000 || Math.Abs(y) > 1000000 || Math.Abs(y) > 1000000) continue;
+                                if (Math.Abs(x) > 1000000 || Math.Abs(y) > 1000000 || Math.Abs(z) > 1000000) continue;
                                 double az = Convert.ToDouble(t.az);
                                 double l = Convert.ToDouble(t.length);
                                 double w = Convert.ToDouble(t.width);
@@ -676,12 +677,12 @@ namespace CadDraw
                             {
                                 ExtentMemo emm = new ExtentMemo();
                                 emm.Memo = sg.Memo;
-                                emm.X = Convert.ToDouble(sg.Transform.x);
-                                emm.Y = Convert.ToDouble(sg.Transform.y);
-                                emm.Z = Convert.ToDouble(sg.Transform.z);
-                                emm.Width = Convert.ToDouble(sg.Transform.width);
-                                emm.Length = Convert.ToDouble(sg.Transform.length);
-                                emm.Height = Convert.ToDouble(sg.Transform.height);
+                                emm.X = coor[0];
+                                emm.Y = coor[1];
+                                emm.Z = coor[2];
+                                emm.Width = sgwidth;
+                                emm.Length = sglength;
+                                emm.Height = sgheight;
                                 extentMemoList.Add(emm);
                             }
                         }
@@ -706,9 +707,9 @@ namespace CadDraw
                         double zz = coor[2];
                         double ww = sgwidth;
                         double hh = sgheight;
-                        double length = Convert.ToDouble(sg.Transform.length);
-                        double x1 = Convert.ToDouble(sg.Transform.x);
-                        double y1 = Convert.ToDouble(sg.Transform.y);
+                        double length = sglength;
+                        double x1 = coor[0];
+                        double y1 = coor[1];
                         double textgap = 120;
                         if (!sg.GoodsType.Contains("榻榻米"))
                         {
@@ -718,13 +719,12 @@ namespace CadDraw
                         if (sg.GoodsType.Contains("榻榻米"))
                         {
                             // For tatami, the group's y is temporarily added to the local origin.
-                            // It is subtracted again only in the left/right-opening branch, so for
-                            // other tatami doors the origin stays shifted for the rest of this
-                            // compose group.
-                            OneGroupLocal[1] += Convert.ToDouble(sg.Transform.y);
+                            // It is subtracted again in the left/right-opening branch, and for
+                            // other tatami doors once their dimension and lines are drawn.
+                            OneGroupLocal[1] += y1;
                             double[] FirstBridgePoint = new double[3];
                             double[] FirstEndPoint = new double[3];
-                            SetPoint.ConvertPoint(y1, 0, xx, pointStart);
+                            SetPoint.ConvertPoint(OneGroupLocal[0] + xx, yy, OneGroupLocal[2] + zz + hh - textgap, pointStart);
                             SetPoint.ConvertPoint(OneGroupLocal[0] + xx + ww, yy, OneGroupLocal[2] + zz + hh - textgap, pointEnd);
                             SetPoint.ConvertPoint(OneGroupLocal[0] + xx + ww / 2, yy, OneGroupLocal[2] + zz + hh - textgap, dimPoint);
                             SetPoint.ConvertPoint(OneGroupLocal[0] + xx, yy, OneGroupLocal[2] + zz + hh, FirstBridgePoint);
@@ -734,7 +734,7 @@ namespace CadDraw
                             // length in plan (y to y+length) instead of across their width.
                             if (sg.OpenDir == "左开" || sg.OpenDir == "右开")
                             {
-                                OneGroupLocal[1] -= Convert.ToDouble(sg.Transform.y);
+                                OneGroupLocal[1] -= y1;
                                 SetPoint.ConvertPoint(x1, yy, 0, pointStart);
                                 SetPoint.ConvertPoint(x1, yy + length, 0, pointEnd);
                                 SetPoint.ConvertPoint(x1, yy + length / 2, 0, dimPoint);
@@ -787,6 +787,7 @@ namespace CadDraw
                                 double[] FirstPoint11 = { OneGroupLocal[0] + xx + ww, yy, OneGroupLocal[2] + zz };
                                 acadline2.Move(acadline2.EndPoint, FirstPoint11);
                             }
+                            if (sg.OpenDir != "左开" && sg.OpenDir != "右开") OneGroupLocal[1] -= y1;
                         }
                         else
                         {
@@ -1381,6 +1382,7 @@ namespace CadDraw
             catch (Exception ex)
             {
                 LogHelper.WriteLog(typeof(CadDraw.CadInfo), "CAD转PDF异常！" + ex);
+                if (IsCADrun) { _applicationObject.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                 throw ex;
             }
 
@@ -1398,6 +1400,7 @@ namespace CadDraw
                 catch (Exception ex)
                 {
                     LogHelper.WriteLog(typeof(CadDraw.CadInfo), "CAD生成保存失败！" + ex);
+                    if (IsCADrun) { _applicationObject.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                     throw ex;
                 }
             }
@@ -1405,7 +1408,7 @@ namespace CadDraw
             if (IsCADrun)
             {
                 // The hidden DTE instance created at the start is quit here, and the message
-                // filter is revoked. Exceptions rethrown above leave it running.
+                // filter is revoked. The early return and the rethrows above quit it first.
                 _applicationObject.Quit();
                 BuiltMethod.MessageFilter.Revoke();
             }

@@ -76,6 +76,7 @@ namespace CadDraw
             {
                 LogHelper.WriteLog(typeof(CadInfo), e.Message);
                 MessageBox.Show("请重新导出CAD.", "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                if (TypeRight) { dte2.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                 return;
             }
             AcadLayers MyLayers = oDoc.Layers;
@@ -99,6 +100,7 @@ namespace CadDraw
             if (scbom == null && compose == null)
             {
                 MessageBox.Show("读取文件有误。请重新开启CAD程序", "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                if (TypeRight) { dte2.Quit(); BuiltMethod.MessageFilter.Revoke(); }
             }
             else
             {
@@ -290,13 +292,13 @@ namespace CadDraw
 
                                 #region 柜体标签
                                 // A drawer object that has both a DrawerFace and a name containing
-                                // 抽面 is added to Bottom twice.
+                                // 抽面 is added to Bottom once.
                                 if (singleGroup.GoodsType == "抽屉" && data.DrawerFace != null)
                                 {
                                     Bottom.Add(data);
                                 }
 
-                                if (singleGroup.GoodsType == "抽屉" && data.Name.Contains("抽面"))
+                                else if (singleGroup.GoodsType == "抽屉" && data.Name.Contains("抽面"))
                                 {
                                     Bottom.Add(data);
                                 }
@@ -407,11 +409,11 @@ namespace CadDraw
                                 else if (data.cclass == "vbar")
                                 {
                                     int dir1 = BuiltMethod.Direction(width, length, height);
-                                    if (dir1 == 1 && singleGroup.GoodsType != "抽屉")
+                                    if (dir1 == 1 && singleGroup.GoodsType != "抽屉" && !Bottom.Contains(data))
                                     {
                                         Bottom.Add(data);
                                     }
-                                    else if (dir1 == 2)
+                                    else if (dir1 == 2 && !Top.Contains(data))
                                     {
                                         Top.Add(data);
                                     }
@@ -438,11 +440,11 @@ namespace CadDraw
                                 {
                                     int width1 = BuiltMethod.Direction(width, length, height);
 
-                                    if (width1 == 1)
+                                    if (width1 == 1 && !Bottom.Contains(data))
                                     {
                                         Bottom.Add(data);
                                     }
-                                    else if (width1 == 2 && !singleGroup.GoodsType.Contains("抽屉"))
+                                    else if (width1 == 2 && !singleGroup.GoodsType.Contains("抽屉") && !Top.Contains(data))
                                     {
                                         Top.Add(data);
                                     }
@@ -1466,6 +1468,8 @@ namespace CadDraw
                     oDoc.Close(Type.Missing, Type.Missing);
                 }
 
+                // DXF files go under the output folder path2 when no savepath is given.
+                savepath = path2;
                 if (IsDxf == 1)
                 {
                     if (plsit.Count > 0)
@@ -1473,7 +1477,7 @@ namespace CadDraw
                         foreach (var data in plsit)
                         {
                             // Each queued part gets a fresh document from acadiso.dwt, so every
-                            // DXF contains exactly one outline.
+                            // DXF contains exactly one outline. It is closed once saved or skipped.
                             oDoc = AcadApp.Documents.Add("acadiso.dwt");
                             Transform transform = data.Transform;
                             double x = 0;
@@ -1543,7 +1547,7 @@ namespace CadDraw
                                     // When getShape2 returns false the part is skipped and no file
                                     // is written for it.
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -1593,6 +1597,7 @@ namespace CadDraw
                                 }
 
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                             else if (data.cclass == "hbar")
                             {
@@ -1633,7 +1638,7 @@ namespace CadDraw
                                     bool LineTrend = data.Material.MapDir == "竖纹" ? true : false;
                                     bool getsp = BuiltMethod.getShape2(transform.Shape, LinePos, LineTrend, data.getCutLength(), data.getCutDepth());
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -1671,6 +1676,7 @@ namespace CadDraw
                                     savepathdoc = savepath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "\\" + scbom.OrderCode + data.CncCode.Code + ".dxf";
                                 }
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                             else if (data.cclass == "dbar")
                             {
@@ -1712,7 +1718,7 @@ namespace CadDraw
                                     bool LineTrend = data.Material.MapDir == "竖纹" ? true : false;
                                     bool getsp = BuiltMethod.getShape2(transform.Shape, LinePos, LineTrend, data.getCutLength(), data.getCutDepth());
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -1751,6 +1757,7 @@ namespace CadDraw
                                 }
 
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                         }
                     }
@@ -1825,6 +1832,7 @@ namespace CadDraw
                                     savepathdoc = savepath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "\\" + z.ToString() + "\\" + scbom.OrderCode + data.CncCode.Code + ".dxf";
                                 }
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                             else if (data.cclass == "vbar")
                             {
@@ -1864,7 +1872,7 @@ namespace CadDraw
                                     bool LineTrend = data.Material.MapDir == "竖纹" ? true : false;
                                     bool getsp = BuiltMethod.getShape2(transform.Shape, LinePos, LineTrend, data.getCutLength(), data.getCutDepth());
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -1907,6 +1915,7 @@ namespace CadDraw
                                     savepathdoc = savepath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "\\" + z.ToString() + "\\" + scbom.OrderCode + data.CncCode.Code + ".dxf";
                                 }
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                             else if (data.cclass == "hbar")
                             {
@@ -1944,7 +1953,7 @@ namespace CadDraw
                                     bool LineTrend = data.Material.MapDir == "竖纹" ? true : false;
                                     bool getsp = BuiltMethod.getShape2(transform.Shape, LinePos, LineTrend, data.getCutLength(), data.getCutDepth());
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -1989,6 +1998,7 @@ namespace CadDraw
                                     savepathdoc = savepath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "\\" + z.ToString() + "\\" + scbom.OrderCode + data.CncCode.Code + ".dxf";
                                 }
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                             else if (data.cclass == "dbar")
                             {
@@ -2029,7 +2039,7 @@ namespace CadDraw
                                     bool LineTrend = data.Material.MapDir == "竖纹" ? true : false;
                                     bool getsp = BuiltMethod.getShape2(transform.Shape, LinePos, LineTrend, data.getCutLength(), data.getCutDepth());
                                     if (!getsp)
-                                        continue;
+                                    { oDoc.Close(false); continue; }
 
                                     double[] PPP = new double[LinePos.Count * 2];
                                     int kk = 0;
@@ -2072,6 +2082,7 @@ namespace CadDraw
                                     savepathdoc = savepath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "\\" + z.ToString() + "\\" + scbom.OrderCode + data.CncCode.Code + ".dxf";
                                 }
                                 oDoc.SaveAs(savepathdoc, AutoCAD.AcSaveAsType.ac2004_dxf, Type.Missing);
+                                oDoc.Close(false);
                             }
                         }
                     }

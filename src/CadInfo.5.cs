@@ -158,6 +158,7 @@ namespace CadDraw
                                     if (xn.SelectSingleNode(c.Attributes["Exp"].Value) != null)
                                     {
                                         XmlNode cnode = xn.SelectSingleNode(c.Attributes["Exp"].Value);
+                                        content = new Model.Model.Content { x = content.x, y = content.y, hidden = content.hidden, fontsize = content.fontsize };
                                         content.caption = cnode.Attributes[c.Attributes["Attr"].Value].Value;
                                         ContentList.Add(content);
                                     }
@@ -321,6 +322,7 @@ namespace CadDraw
                 LogHelper.WriteLog(typeof(CadInfo), e.Message);
                 MessageBox.Show("请重新导出CAD.", "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
 
+                if (canNum) { dte.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                 return;
             }
             var layers = doc.Layers;
@@ -344,6 +346,7 @@ namespace CadDraw
             {
                 MessageBox.Show("读取文件有误。请重新开启CAD程序", "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
 
+                if (canNum) { dte.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                 return;
             }
             string Ordercode = "";
@@ -601,7 +604,7 @@ namespace CadDraw
                                     // Y is mirrored while X and Z are offsets. With earXY (100,
                                     // 200, 0) and x2, y2, z2 of 50, 300, 10, the circle centre is
                                     // (150, 100, 10).
-                                    double[] move = { earXY[0] + Convert.ToDouble(val.Transform.x2), -(earXY[1] - Convert.ToDouble(val.Transform.y2)), earXY[2] + Convert.ToDouble(val.Transform.z2) };
+                                    double[] move = { earXY[0] + Convert.ToDouble(val.Transform.x2), -(earXY[1] + Convert.ToDouble(val.Transform.y2)), earXY[2] + Convert.ToDouble(val.Transform.z2) };
                                     AcadCircle AdCircle = doc.ModelSpace.AddCircle(move, 160);
                                     AdCircle.TrueColor = color;
 
@@ -824,9 +827,11 @@ namespace CadDraw
                         doc.SaveAs(savepath);
                         doc.Close(false);
                     }
-                    catch
+                    catch (Exception e)
                     {
-
+                        LogHelper.WriteLog(typeof(CadInfo), "CAD生成保存失败！" + e);
+                        if (canNum) { dte.Quit(); BuiltMethod.MessageFilter.Revoke(); }
+                        throw;
                     }
                 }
             }

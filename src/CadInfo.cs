@@ -83,9 +83,13 @@ namespace CadDraw
                 }
                 catch (Exception)
                 {
+                    // An instance that was added before the failure is dropped, so the retry's
+                    // instance takes index i.
+                    if (AcadApp.Count > i) AcadApp.RemoveAt(i);
                     // If the first start fails, every process named acad on the machine is killed
-                    // before one retry. This includes instances added earlier in this loop and any
-                    // the user opened.
+                    // before one retry, including any the user opened. Later starts retry without
+                    // killing, so the instances added earlier in this loop keep running.
+                    if (i == 0)
                     foreach (Process process in Process.GetProcesses())
                     {
                         if (process.ProcessName == "acad" || process.ProcessName == "acad.exe")
@@ -280,7 +284,8 @@ namespace CadDraw
             {
 
                 // The .cxb is turned into an .xml by copy and delete. Any failure here is
-                // swallowed, and the existence check below decides whether to go on.
+                // swallowed. If the .cxb stays, the copy is removed, so the existence check below
+                // leaves the job for a later pass.
                 try
                 {
                     if (File.Exists(FullXmlPath))
@@ -290,6 +295,7 @@ namespace CadDraw
                 }
                 catch (Exception ex)
                 {
+                    if (File.Exists(FullCxbPath)) File.Delete(FullXmlPath);
                 }
                 string cxmtpath = FullXmlPath;
                 // If the .xml is missing, the method returns without a log line and without

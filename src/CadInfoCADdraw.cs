@@ -77,6 +77,7 @@ namespace CadDraw
                  MessageBoxDefaultButton.Button1,
                  MessageBoxOptions.DefaultDesktopOnly);
 
+                if (flag) { NValue.Quit(); BuiltMethod.MessageFilter.Revoke(); }
                 return;
             }
 
@@ -109,7 +110,7 @@ namespace CadDraw
                 System.Windows.Forms.MessageBox.Show("读取文件有误。请重新开启CAD程序", "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Information,
                      MessageBoxDefaultButton.Button1,
                      MessageBoxOptions.DefaultDesktopOnly);
-
+                if (flag) { NValue.Quit(); BuiltMethod.MessageFilter.Revoke(); }
             }
             else
             {
@@ -638,7 +639,7 @@ namespace CadDraw
                                         // Back-panel label position is the local origin plus the
                                         // part's x2/y2/z2. Y is negated, as in the door labels.
                                         objresult[0] = yuanzu[0] + Convert.ToDouble(Object.Transform.x2);
-                                        objresult[1] = -(yuanzu[1] - Convert.ToDouble(Object.Transform.y2));
+                                        objresult[1] = -(yuanzu[1] + Convert.ToDouble(Object.Transform.y2));
                                         objresult[2] = yuanzu[2] + Convert.ToDouble(Object.Transform.z2);
                                         string thickWord = "";
                                         // The thickness text is taken only when the third Var is
@@ -2103,8 +2104,8 @@ namespace CadDraw
 
                         try
                         {
-                            // The PDF is written next to savepath with the same base name. Plot,
-                            // save and close failures are each swallowed separately.
+                            // The PDF is written next to savepath with the same base name. Plot
+                            // failures are swallowed; a failed save or close is logged and rethrown.
                             string PDFpath = Path.GetDirectoryName(savepath) + "\\" + Path.GetFileNameWithoutExtension(savepath) + ".pdf";
                             AcadDoc.Plot.PlotToFile(PDFpath, "DWG To PDF.pc3");
                         }
@@ -2116,8 +2117,12 @@ namespace CadDraw
                             AcadDoc.SaveAs(savepath, Type.Missing, Type.Missing);
                             AcadDoc.Close(false, Type.Missing);
                         }
-                        catch
-                        { }
+                        catch (Exception ex)
+                        {
+                            LogHelper.WriteLog(typeof(CadInfo), "CAD生成保存失败！" + ex);
+                            if (flag) { NValue.Quit(); BuiltMethod.MessageFilter.Revoke(); }
+                            throw;
+                        }
 
                     }
                 }

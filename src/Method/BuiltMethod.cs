@@ -75,9 +75,9 @@ namespace CadDraw.Method
                 position.X = Convert.ToDouble(item.Split(',')[0]);
                 position.Y = Convert.ToDouble(item.Split(',')[1]);
                 position.R = Convert.ToDouble(item.Split(',')[2]);
-                // Type is set to 1 only when the sixth field is "A". Entries with five or more
+                // Type is set to 1 only when the sixth field is "A". Entries with six or more
                 // fields and any other value keep the Type the Position was created with.
-                if (item.Split(',').Length > 4)
+                if (item.Split(',').Length > 5)
                 {
                     if (item.Split(',')[5] == "A")
                         position.Type = 1;
@@ -787,8 +787,8 @@ namespace CadDraw.Method
         /// <summary>
         /// Finds the circle through three points as the crossing of the perpendicular bisectors of
         /// pt1-pt2 and pt2-pt3. ptc gets the centre, with the signed sweep from pt1 to pt3 in
-        /// ptc.R, and r gets the radius. Returns false only when all three Y values agree within
-        /// 1e-6.
+        /// ptc.R, and r gets the radius. Returns false only when the three points lie on one line
+        /// within 1e-6.
         /// </summary>
         public static bool getArcA(Model.Position pt1, Model.Position pt2, Model.Position pt3, ref Model.Position ptc, ref double r)
         {
@@ -803,7 +803,7 @@ namespace CadDraw.Method
             double offsetf = 0.000001;
 
             //三点共线
-            if (Math.Abs(y1 - y2) < offsetf && Math.Abs(y2 - y3) < offsetf)
+            if (Math.Abs((x2 - x1) * (y3 - y2) - (x3 - x2) * (y2 - y1)) < offsetf)
             {
                 return flag;
             }
@@ -994,8 +994,8 @@ namespace CadDraw.Method
             else if (ViewName == "西北")
             {
                 a[0] = -1;
-                a[1] = -1;
-                a[2] = -1;
+                a[1] = 1;
+                a[2] = 1;
             }
             return a;
         }
@@ -1129,9 +1129,8 @@ namespace CadDraw.Method
         }
 
         /// <summary>
-        /// Makes the first layer whose name contains LayerName active, or creates the layer if none
-        /// matches. Because the match is by substring, "ROUTER8T1" also selects an existing
-        /// "ROUTER8T12". Returns false if AutoCAD throws.
+        /// Makes the layer named LayerName active, or creates it if there is none. Returns false if
+        /// AutoCAD throws.
         /// </summary>
         public static bool setLayer(AcadDocument AcadDoc, string LayerName)
         {
@@ -1141,7 +1140,7 @@ namespace CadDraw.Method
                 bool isExsit = true;
                 foreach (AcadLayer lyr in lyrs)
                 {
-                    if (lyr.Name.Contains(LayerName))
+                    if (lyr.Name == LayerName)
                     {
                         isExsit = false;
                         AcadDoc.ActiveLayer = lyr;

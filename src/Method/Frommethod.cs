@@ -195,6 +195,8 @@ namespace CadDraw.Method
                 //镜像
                 double[] imagePoint = new double[3];
                 Path[0].getPos(imagePoint);
+                // The drawn path runs along negated X.
+                imagePoint[0] = pointArray[0];
                 double minX = 9999999, minY = 9999999;
                 double maxX = -999999, maxY = -999999;
                 for (int i = 0; i < pointArray.Length; i += 3)
@@ -441,6 +443,7 @@ namespace CadDraw.Method
                 //对Region进行旋转
                 double[] imagePoint = new double[3];
                 Path[0].getPos(imagePoint);
+                imagePoint[0] = pointArray[0];
                 double minX = 9999999, minY = 9999999;
                 double maxX = -999999, maxY = -999999;
                 for (int i = 0; i < pointArray.Length; i += 3)
@@ -544,7 +547,7 @@ namespace CadDraw.Method
                         // Only entries named 开槽 become slots. Their box is built from the part's
                         // own width, height and length.
                         Acad3DSolid solid_special_drill = cxsdrill.DrawSlotting(this.width, this.height, this.length);
-                        solid.Boolean(AcBooleanType.acSubtraction, solid_special_drill);
+                        if (solid_special_drill != null) solid.Boolean(AcBooleanType.acSubtraction, solid_special_drill);
                     }
                 }
                 #endregion

@@ -313,9 +313,9 @@ namespace CadDraw.Method
                                     width2P[2] = Convert.ToDouble(t1.z2);
 
                                     // The outline is the rectangle 0,0 / length1,0 /
-                                    // length1,width1 / 0,width1, with the first corner repeated to
-                                    // close it. That is 5 points and 10 values.
-                                    double[] ponits = { 0.0, 0.0, length1, 0.0, length1, width1, 0.0, width1, 0.0, 0.0 };
+                                    // length1,width1 / 0,width1. The loops below close it back to
+                                    // the first corner, so each of the 4 edges gets a dimension.
+                                    double[] ponits = { 0.0, 0.0, length1, 0.0, length1, width1, 0.0, width1 };
                                     solidbox = newAcadDocument.ModelSpace.AddBox(width2P, width1, length1, height1);
                                     // 序号
                                     int n1 = 0;
@@ -328,7 +328,6 @@ namespace CadDraw.Method
                                             i += ponits.Length;
                                         }
                                         n2++;
-                                        i = i + 1;
                                     }
                                     dim = new AcadDimAligned[n2];
                                     int n4 = 0;
@@ -350,10 +349,10 @@ namespace CadDraw.Method
                                         }
                                         else
                                         { px21 = ponits[0]; py21 = ponits[1]; i += ponits.Length; }
-                                        Model.SetPoint.ConvertPoint(ponits[i - 4], 0, 0, LpTwoPropos2);// 标记宽度
+                                        Model.SetPoint.ConvertPoint(px11, py11, 0, LpTwoPropos2);// 标记宽度
                                         
-                                        Model.SetPoint.ConvertPoint(ponits[i - 2], 0, 0, PointText31);
-                                        Model.SetPoint.ConvertPoint(ponits[i - 4], 0, 0, PointText41);// 标记宽度
+                                        Model.SetPoint.ConvertPoint(px21, py21, 0, PointText31);
+                                        Model.SetPoint.ConvertPoint(px11, py11, 0, PointText41);// 标记宽度
                                         dim[n4] = newAcadDocument.ModelSpace.AddDimAligned(LpTwoPropos2, PointText31, PointText41);
                                         dim[n4].TextHeight = 20;
                                         dim[n4].ArrowheadSize = 15;
@@ -365,7 +364,6 @@ namespace CadDraw.Method
                                         // turned into below.
                                         dim[n4].Rotate3D(LpTwoPropos2, PointText31, 90);
                                         n4++;
-                                        i=i+1;
                                     }
                                     // Dimensions and box get the same two turns about Paper and
                                     // then the same move. If one call is changed, the labels and
@@ -1892,9 +1890,8 @@ namespace CadDraw.Method
                                 }
                                 #endregion
                                 #region 材料单统计
-                                // plates tallies parts by size key. A key is matched with
-                                // Contains, so a key that is part of a longer stored key adds to
-                                // that entry.
+                                // plates tallies parts by size key. A part adds to the entry
+                                // whose key equals its own.
                                 if (plates.Count == 0)
                                 {
                                     plate.WidthHeightLength = gc;
@@ -1905,7 +1902,7 @@ namespace CadDraw.Method
                                 {
                                     for (int i = 0; i < plates.Count; i++)
                                     {
-                                        if (plates[i].WidthHeightLength.Contains(gc))
+                                        if (plates[i].WidthHeightLength == gc)
                                         {
                                             plates[i].PlateCount = plates[i].PlateCount + 1;
                                             break;
@@ -2100,9 +2097,9 @@ namespace CadDraw.Method
                                             // 轴测dwg
                                             AcadPViewport viewport = entity as AcadPViewport;
                                             newAcadDocument.ActivePViewport = viewport;
-                                            // This loop walks the main drawing's layers, not the
-                                            // template's, and thaws 文字 there.
-                                            foreach (AcadLayer lay in Layers)
+                                            // This loop walks the rack document's layers and
+                                            // thaws 文字 there.
+                                            foreach (AcadLayer lay in newAcadDocument.Layers)
                                             {
                                                 if (lay.Name == "文字")
                                                 {

@@ -97,8 +97,8 @@ namespace CadDraw.Method
                 // it a second time and a later call sees 0.
                 if (rotation.Y % 180 == 45 || rotation.Y % 180 == -45)
                 {
-                    // Only exactly 45 gives -45; any other match, such as -45 or 225, gives +45.
-                    double YY = rotation.Y == 45 ? -45 : 45;
+                    // 45 (mod 180), such as 225, gives -45; -45 (mod 180) gives +45.
+                    double YY = rotation.Y % 180 == 45 ? -45 : 45;
                     BuiltMethod.RotateMethod(Pint, YY, solid, 0, 0);
                     rotation.Y = 0;
                 }
@@ -160,7 +160,7 @@ namespace CadDraw.Method
                         cxSpecialDrill cxdt = new cxSpecialDrill(dt);
                         cxdt.AcadDoc = AcadDoc;
                         Acad3DSolid slintSolid = cxdt.DrawSlotting(width, height, length);
-                        solid.Boolean(AcBooleanType.acSubtraction, slintSolid);
+                        if (slintSolid != null) solid.Boolean(AcBooleanType.acSubtraction, slintSolid);
                     }
                 }
                 // Every colour rule is checked in turn, and each match overwrites the colour

@@ -292,7 +292,7 @@ namespace CadDraw.Method
                         CadDraw.Method.cxSpecialDrill cd = new CadDraw.Method.cxSpecialDrill(d);
                         cd.AcadDoc = AcadDoc;
                         AutoCAD.Acad3DSolid drillSolid = cd.DrawSlotting(width, height,length);
-                        solidFinal.Boolean(AutoCAD.AcBooleanType.acSubtraction, drillSolid);
+                        if (drillSolid != null) solidFinal.Boolean(AutoCAD.AcBooleanType.acSubtraction, drillSolid);
                     }
                 
                 }

@@ -460,7 +460,7 @@ namespace CadDraw.Method
                         cxsdrill.AcadDoc = AcadDoc;
                         Acad3DSolid drillsolid = cxsdrill.DrawSlotting(width, height,length);
 
-                        oSweepSolid.Boolean(AcBooleanType.acSubtraction, drillsolid);
+                        if (drillsolid != null) oSweepSolid.Boolean(AcBooleanType.acSubtraction, drillsolid);
                     }
                 }
                 //复合材料颜色
@@ -528,7 +528,7 @@ namespace CadDraw.Method
             }
             AcadLWPolyline acadLWPolyline = AcadDoc.ModelSpace.AddLightWeightPolyline(vertices1);
             acadLWPolyline.Closed = true;
-            acadLWPolyline.LinetypeScale = 0;
+            acadLWPolyline.LinetypeScale = 1;
             acadLWPolyline.TransformBy(getTransform());
         }
         /// <summary>

@@ -113,8 +113,8 @@ namespace CadDraw.Method
             }
 
             Path = new List<cxPoint3D>();
-            // Path is optional. When it is null, the list stays empty and BaffleDraw adds a
-            // polyline with no points.
+            // Path is optional. When it is null, the list stays empty and BaffleDraw draws
+            // nothing.
             if (obj.Transform.Path != null)
             {
                 string[] cordsArray1 = obj.Transform.Path.Split(';');
@@ -145,6 +145,7 @@ namespace CadDraw.Method
         /// </summary>
         public void MesaDraw()
         {
+            if (FinishShape.Count == 0) return;
             // The lightweight polyline takes a flat 2D array laid out as x0,y0,x1,y1,... so a
             // shape with n points needs 2n values.
             double[] points = new double[FinishShape.Count * 2];
@@ -182,7 +183,7 @@ namespace CadDraw.Method
             // The last vertex is not repeated in the points array. Setting Closed draws the edge
             // that returns to the first point.
             detailCurve.Closed = true;
-            detailCurve.LinetypeScale = 0;
+            detailCurve.LinetypeScale = 1;
             // Points are drawn in part coordinates first and then moved into place with the part's
             // transform, which uses orgin and angle.
             detailCurve.TransformBy(this.getTransform());
@@ -191,8 +192,11 @@ namespace CadDraw.Method
 
             // The template block is inserted at the world origin at scale 3 on every axis and is
             // not transformed with the part, so it stays in the same place whatever the part's
-            // position.
-            AcadBlockReference acadBlockReference = AcadDoc.ModelSpace.InsertBlock(new double[3] { 0, 0, 0 }, path, 3, 3, 3, 0);
+            // position. It is left out where that file does not exist.
+            if (File.Exists(path))
+            {
+                AcadBlockReference acadBlockReference = AcadDoc.ModelSpace.InsertBlock(new double[3] { 0, 0, 0 }, path, 3, 3, 3, 0);
+            }
 
         }
 
@@ -290,7 +294,7 @@ namespace CadDraw.Method
                     }
                     AcadLWPolyline detailCurve2 = AcadDoc.ModelSpace.AddLightWeightPolyline(points1);
                     detailCurve2.Closed = true;
-                    detailCurve2.LinetypeScale = 0;
+                    detailCurve2.LinetypeScale = 1;
                     detailCurve2.TransformBy(this.getTransform());
                 }
             }
@@ -301,6 +305,7 @@ namespace CadDraw.Method
         /// </summary>
         public void BaffleDraw()
         {
+            if (Path.Count == 0) return;
             double[] points = new double[Path.Count * 2];
 
             int j1 = 0;

@@ -171,7 +171,7 @@ namespace CadDraw.Method
                         cxSpecialDrill cd = new cxSpecialDrill(d);
                         cd.AcadDoc = this.AcadDoc;
                         Acad3DSolid hole = cd.DrawSlotting(this.width, this.height, this.length);
-                        box.Boolean(AcBooleanType.acSubtraction, hole);
+                        if (hole != null) box.Boolean(AcBooleanType.acSubtraction, hole);
                     }
                 }
                 //按照读取的颜色元素显示颜色
@@ -304,9 +304,8 @@ namespace CadDraw.Method
                             jgzInt = Convert.ToDouble(d.Transform.x);
                             if (sg.OpenDir == "右开" || sg.OpenDir == "左开")
                             {
-                                // This runs once for every hinge, so the pivot y falls by
-                                // sg.Transform.y on each pass and not only once.
-                                doorWall[1] -= Convert.ToDouble(sg.Transform.y);
+                                // The pivot y falls by sg.Transform.y once, at the first hinge.
+                                if (index == 0) doorWall[1] -= Convert.ToDouble(sg.Transform.y);
                                 if (index == 0)
                                 {
                                     doorWallInScreenzInt = Convert.ToDouble(sg.Transform.y);

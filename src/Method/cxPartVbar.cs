@@ -187,7 +187,7 @@ namespace CadDraw.Method
                     }
                     //根据方向判断低板方向与阵列方向(Y轴方向为0，顺时针旋转)
                     //0方向阵列
-                    if (CgAz > -30 && CgAz < 30)
+                    if (CgAz > -30 && CgAz < 30 || CgAz > 330)
                     {
                         // With 1 row and num columns, the copies step +shapeX along X.
                         solid.ArrayRectangular(1, num, 1, 1, shapeX, 1);
@@ -281,7 +281,7 @@ namespace CadDraw.Method
                         // the height passed in is already negative for that goods type.
                         AutoCAD.Acad3DSolid Temp = Slotting.DrawSlotting(this.width, this.height, this.length);
                         //实体求差
-                        solid.Boolean(AutoCAD.AcBooleanType.acSubtraction, Temp);
+                        if (Temp != null) solid.Boolean(AutoCAD.AcBooleanType.acSubtraction, Temp);
                     }
                 }
                 //变色
@@ -372,7 +372,7 @@ namespace CadDraw.Method
                     }
                     //根据方向判断低板方向与阵列方向(Y轴方向为0，顺时针旋转)
                     //0方向阵列
-                    if (CgAz > -30 && CgAz < 30)
+                    if (CgAz > -30 && CgAz < 30 || CgAz > 330)
                     {
                         solid.ArrayRectangular(1, num, 1, 1, shapeX, 1);
                     }//90方向阵列

@@ -36,7 +36,12 @@ namespace AutoCAD
             double[] c = Geo.Pt(center);
             return Add(new AcadCircle(), new[] { c, new[] { c[0] + radius, c[1], c[2] } });
         }
-        public AcadLWPolyline AddLightWeightPolyline(object vertices) { return Add(new AcadLWPolyline(), Geo.Pts((double[])vertices, 2)); }
+        /// <summary>Like AutoCAD, a polyline needs at least two vertices.</summary>
+        public AcadLWPolyline AddLightWeightPolyline(object vertices)
+        {
+            if (((double[])vertices).Length < 4) throw new ArgumentException("Invalid input", "vertices");
+            return Add(new AcadLWPolyline(), Geo.Pts((double[])vertices, 2));
+        }
         public Acad3DPolyline Add3DPoly(object vertices) { return Add(new Acad3DPolyline(), Geo.Pts((double[])vertices, 3)); }
         public AcadPolyline AddPolyline(object vertices) { return Add(new AcadPolyline(), Geo.Pts((double[])vertices, 3)); }
         public AcadText AddText(string textString, object insertionPoint, double height)
@@ -85,8 +90,10 @@ namespace AutoCAD
         }
         /// <summary>A block reference. Its block's extents are read from the file when it is a listing that
         /// SaveAs wrote; otherwise the block is taken as a unit cube.</summary>
+        /// <summary>Like AutoCAD, a drawing file that does not exist cannot be inserted.</summary>
         public AcadBlockReference InsertBlock(object insertionPoint, string name, double xScale, double yScale, double zScale, double rotation)
         {
+            if (!File.Exists(name)) throw new FileNotFoundException("Filer error", name);
             AcadBlockReference br = new AcadBlockReference(name, Geo.BlockExtents(name), Geo.Pt(insertionPoint), xScale, yScale, zScale);
             br.Rotate(insertionPoint, rotation);
             return Add(br, new double[0][]);
@@ -212,7 +219,13 @@ namespace AutoCAD
     {
         private readonly Dictionary<int, double> bulges = new Dictionary<int, double>();
         public bool Closed { get; set; }
-        public double LinetypeScale { get; set; }
+        private double linetypeScale = 1;
+        /// <summary>Like AutoCAD, the scale must be above zero.</summary>
+        public double LinetypeScale
+        {
+            get { return linetypeScale; }
+            set { if (value <= 0) throw new ArgumentException("Invalid input", "value"); linetypeScale = value; }
+        }
         public void SetBulge(int index, double bulge) { bulges[index] = bulge; }
         internal override string Details
         {

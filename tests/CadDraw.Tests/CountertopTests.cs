@@ -31,8 +31,8 @@ namespace CadDraw.Tests
                 "AcadLWPolyline layer=0 points=(0,0,850) (2400,0,850) (2400,-600,850) (0,-600,850) closed",
                 "AcadDimAligned layer=0 from=(0,20,850) to=(2400,20,850) length=2400",
                 "AcadCircle layer=0 center=(600,-300,850) radius=200",
+                "AcadCircle layer=0 center=(300,-300,850) radius=50",       // the hole of a countertop without a finished outline
                 "AcadLWPolyline layer=0 points=(1400,-150,850) (1800,-150,850) (1800,-450,850) (1400,-450,850) closed",
-                "AcadBlockReference layer=0 block=F:\\1Auser工作\\台面下单工具开发需求\\CBA-01.dwg",
                 "AcadText layer=0 color=0,0,255 text=\"10\" height=100",
                 // The four template shapes: a leaf, a W*H leaf, a parent without Attr, a parent with Attr.
                 "*Paper_Space AcadMText layer=0 text=\"C-77\" height=3 at=(10,280,0)",
@@ -44,6 +44,8 @@ namespace CadDraw.Tests
                 "*Paper_Space AcadMText layer=0 text=\"m\" height=3 at=(56,-8,0)",
             })
                 Assert.Contains(line, drawing);
+            // The template block's file is not on this machine, so it is left out.
+            Assert.DoesNotContain("CBA-01.dwg", drawing);
         }
 
         [Fact]
