@@ -948,7 +948,7 @@ namespace CadDraw.Method
                                         // startIndex is the first vertex at the minimum x. If that
                                         // vertex is the first one, startIndex stays 0 and the
                                         // order is kept.
-                                        if (sectPoints[i] == lminX && startIndex == 0) startIndex = i;
+                                        if (sectPoints[i] == lminX && startIndex == 0 && sectPoints[0] != lminX) startIndex = i;
                                     }
                                     // 以最左点为起点重新排列截面
                                     double[] sortedPoints = new double[sectcount];

@@ -214,7 +214,7 @@ namespace CadDraw.Method
                 Pint[2] = 0;
                 if (rotation.Y % 180 == 45 || rotation.Y % 180 == -45)
                 {
-                    double YY = rotation.Y == 45 ? -45 : 45;
+                    double YY = rotation.Y % 180 == 45 ? -45 : 45;
                     BuiltMethod.RotateMethod(Pint, YY, solid, 0, 0);
                     rotation.Y = 0;
                 }
