@@ -421,9 +421,8 @@ namespace AutoCAD
         internal static double[][] BlockExtents(string file)
         {
             List<double[]> pts = new List<double[]>();
-            if (File.Exists(file))
-                foreach (Match m in Regex.Matches(File.ReadAllText(file), @"\((-?[\d.]+),(-?[\d.]+),(-?[\d.]+)\)"))
-                    pts.Add(Enumerable.Range(1, 3).Select(i => double.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray());
+            foreach (Match m in Regex.Matches(File.ReadAllText(file), @"\((-?[\d.]+),(-?[\d.]+),(-?[\d.]+)\)"))
+                pts.Add(Enumerable.Range(1, 3).Select(i => double.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray());
             if (pts.Count == 0) return new[] { new double[3], new double[] { 1, 1, 1 } };
             return new[] { Enumerable.Range(0, 3).Select(i => pts.Min(p => p[i])).ToArray(), Enumerable.Range(0, 3).Select(i => pts.Max(p => p[i])).ToArray() };
         }
