@@ -339,8 +339,8 @@ namespace CadDraw
 
             // The same file is read as both types. A SceneBOM result wins and also supplies the
             // order code.
-            Model.SceneBOM sceneBOM = LocalCacheFactoy.FromFile<Model.SceneBOM>(XMLpath);
-            Model.ComposeList scene2 = LocalCacheFactoy.FromFile<Model.ComposeList>(XMLpath);
+            Model.SceneBOM sceneBOM = LocalCacheFactory.FromFile<Model.SceneBOM>(XMLpath);
+            Model.ComposeList scene2 = LocalCacheFactory.FromFile<Model.ComposeList>(XMLpath);
             List<Model.ComposeGroup> cpGroupList = new List<Model.ComposeGroup>();
             if (sceneBOM == null && scene2 == null)
             {

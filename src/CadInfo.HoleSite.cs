@@ -93,8 +93,8 @@ namespace CadDraw
 
             // The same file is parsed as both a SceneBOM and a ComposeList. SceneBOM wins when
             // both load, and only it supplies an OrderCode.
-            SceneBOM scbom = LocalCacheFactoy.FromFile<SceneBOM>(XMLpath);
-            ComposeList compose = LocalCacheFactoy.FromFile<ComposeList>(XMLpath);
+            SceneBOM scbom = LocalCacheFactory.FromFile<SceneBOM>(XMLpath);
+            ComposeList compose = LocalCacheFactory.FromFile<ComposeList>(XMLpath);
 
             List<ComposeGroup> group = new List<ComposeGroup>();
             if (scbom == null && compose == null)

@@ -262,8 +262,8 @@ namespace CadDraw
                 // while the group drawings are still made.
                 ifsuccess = false;
             }
-            SceneBOM sceneBOM = LocalCacheFactoy.FromFile<SceneBOM>(XMLpath);
-            ComposeList composeList = LocalCacheFactoy.FromFile<ComposeList>(XMLpath);
+            SceneBOM sceneBOM = LocalCacheFactory.FromFile<SceneBOM>(XMLpath);
+            ComposeList composeList = LocalCacheFactory.FromFile<ComposeList>(XMLpath);
             List<ComposeGroup> list = new List<ComposeGroup>();
             // The scene BOM is preferred when present; otherwise the compose list is used. If both
             // are null, the list is null and the check below reports the damaged file.

@@ -100,8 +100,8 @@ namespace CadDraw
 
             // The same file is read both as SceneBOM and as ComposeList. If both reads give null,
             // only a message is shown.
-            SceneBOM scenebom = LocalCache.LocalCacheFactoy.FromFile<SceneBOM>(XMLpath);
-            ComposeList compose = LocalCache.LocalCacheFactoy.FromFile<ComposeList>(XMLpath);
+            SceneBOM scenebom = LocalCache.LocalCacheFactory.FromFile<SceneBOM>(XMLpath);
+            ComposeList compose = LocalCache.LocalCacheFactory.FromFile<ComposeList>(XMLpath);
 
 
             List<ComposeGroup> GroupList = new List<ComposeGroup>();

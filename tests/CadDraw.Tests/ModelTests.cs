@@ -14,7 +14,7 @@ namespace CadDraw.Tests
         public void FromFileReadsTheLayoutAsItsOwnRootOnlyAndFreshEachTime()
         {
             string file = Path.Combine(DataDir, "order.cxb");
-            SceneBOM bom = LocalCacheFactoy.FromFile<SceneBOM>(file);
+            SceneBOM bom = LocalCacheFactory.FromFile<SceneBOM>(file);
             Assert.Equal("T0001", bom.OrderCode);
             Assert.Equal(6, bom.ComposeGroup.Count);
             ComposeGroup cabinet = bom.ComposeGroup[0];
@@ -26,23 +26,23 @@ namespace CadDraw.Tests
             Assert.Equal("5", hole.Diam);
             Assert.Equal(4, hole.Transform.face);
             Assert.Equal("37", hole.Transform.x0);
-            Assert.Null(LocalCacheFactoy.FromFile<ComposeList>(file));
+            Assert.Null(LocalCacheFactory.FromFile<ComposeList>(file));
 
             bom.ComposeGroup[0].Transform.x = "999";
-            Assert.Equal("0", LocalCacheFactoy.FromFile<SceneBOM>(file).ComposeGroup[0].Transform.x);
+            Assert.Equal("0", LocalCacheFactory.FromFile<SceneBOM>(file).ComposeGroup[0].Transform.x);
 
             string list = Path.Combine(Work, "list.xml");
             File.WriteAllText(list, "<ComposeList><ComposeGroup Name='A' GoodsType='柜体'><Transform x='1'/></ComposeGroup></ComposeList>");
-            Assert.Null(LocalCacheFactoy.FromFile<SceneBOM>(list));
-            Assert.Equal("A", LocalCacheFactoy.FromFile<ComposeList>(list).ComposeGroup[0].Name);
+            Assert.Null(LocalCacheFactory.FromFile<SceneBOM>(list));
+            Assert.Equal("A", LocalCacheFactory.FromFile<ComposeList>(list).ComposeGroup[0].Name);
             File.WriteAllText(list, "not xml");
-            Assert.Null(LocalCacheFactoy.FromFile<SceneBOM>(list));
+            Assert.Null(LocalCacheFactory.FromFile<SceneBOM>(list));
         }
 
         [Fact]
         public void PartIsPlacedThroughItsGroupAndItsTurnedCabinet()
         {
-            SceneBOM bom = LocalCacheFactoy.FromFile<SceneBOM>(Path.Combine(DataDir, "order.cxb"));
+            SceneBOM bom = LocalCacheFactory.FromFile<SceneBOM>(Path.Combine(DataDir, "order.cxb"));
             ComposeGroup cabinet = bom.ComposeGroup[0];
             cabinet.Transform.x = "1000";
             cabinet.Transform.y = "2000";

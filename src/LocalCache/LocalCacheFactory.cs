@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace LocalCache
 {
-    public static class LocalCacheFactoy
+    public static class LocalCacheFactory
     {
         /// <summary>
         /// 读取 XML 文件为 T; 不是 T 时返回 null. 每次调用都返回新对象.
