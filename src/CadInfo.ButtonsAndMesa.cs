@@ -83,8 +83,8 @@ namespace CadDraw
             XmlDocument doc = new XmlDocument();
             List<Model.Model.Content> ContentList = new List<Model.Model.Content>();
 
-            XmlDocument cadcofig = new XmlDocument();
-            cadcofig.Load(configPath);
+            XmlDocument cadConfig = new XmlDocument();
+            cadConfig.Load(configPath);
 
             try
             {
@@ -111,9 +111,9 @@ namespace CadDraw
                                 content.fontsize = n.Attributes["fontsize"].Value;
                                 // A template whose Exp matches nothing in the value file produces
                                 // no text.
-                                if (cadcofig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
+                                if (cadConfig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
                                 {
-                                    XmlNode cnode = cadcofig.SelectSingleNode(n.Attributes["Exp"].Value);
+                                    XmlNode cnode = cadConfig.SelectSingleNode(n.Attributes["Exp"].Value);
                                     string cva = array[i - 1];
                                     content.caption = cnode.Attributes[cva].Value;
                                     ContentList.Add(content);
@@ -130,9 +130,9 @@ namespace CadDraw
                             content.hidden = n.Attributes["hidden"].Value;
                             content.fontsize = n.Attributes["fontsize"].Value;
 
-                            if (cadcofig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
+                            if (cadConfig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
                             {
-                                XmlNode cnode = cadcofig.SelectSingleNode(n.Attributes["Exp"].Value);
+                                XmlNode cnode = cadConfig.SelectSingleNode(n.Attributes["Exp"].Value);
                                 content.caption = cnode.Attributes[n.Attributes["Attr"].Value].Value;
                                 ContentList.Add(content);
                             }
@@ -152,7 +152,7 @@ namespace CadDraw
                                 content.hidden = c.Attributes["hidden"].Value;
                                 content.fontsize = c.Attributes["fontsize"].Value;
 
-                                XmlNodeList xnl = cadcofig.SelectNodes(n.Attributes["Exp"].Value);
+                                XmlNodeList xnl = cadConfig.SelectNodes(n.Attributes["Exp"].Value);
                                 foreach (XmlNode xn in xnl)
                                 {
                                     if (xn.SelectSingleNode(c.Attributes["Exp"].Value) != null)
@@ -173,9 +173,9 @@ namespace CadDraw
                             content.y = n.Attributes["y"].Value;
                             content.hidden = n.Attributes["hidden"].Value;
                             content.fontsize = n.Attributes["fontsize"].Value;
-                            if (cadcofig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
+                            if (cadConfig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
                             {
-                                XmlNode cnode = cadcofig.SelectSingleNode(n.Attributes["Exp"].Value);
+                                XmlNode cnode = cadConfig.SelectSingleNode(n.Attributes["Exp"].Value);
                                 content.caption = cnode.Attributes[n.Attributes["Attr"].Value].Value;
                                 ContentList.Add(content);
                             }
@@ -190,9 +190,9 @@ namespace CadDraw
 
 
 
-                                if (cadcofig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
+                                if (cadConfig.SelectSingleNode(n.Attributes["Exp"].Value) != null)
                                 {
-                                    XmlNode cnode = cadcofig.SelectSingleNode(n.Attributes["Exp"].Value);
+                                    XmlNode cnode = cadConfig.SelectSingleNode(n.Attributes["Exp"].Value);
                                     if (cnode.SelectSingleNode(c.Attributes["Exp"].Value) != null)
                                     {
                                         XmlNode cchind = cnode.SelectSingleNode(c.Attributes["Exp"].Value);
@@ -280,12 +280,12 @@ namespace CadDraw
         {
             string tempDwtPath = Application.StartupPath + @"\mesatemple3d.dwt";
             AcadDocument doc = null;
-            XmlDocument cadcofig = new XmlDocument();
+            XmlDocument cadConfig = new XmlDocument();
 
             // configpath is required despite its null default. rootNode is static and is also read
             // by getCadConfig.
-            cadcofig.Load(configpath);
-            rootNode = cadcofig.SelectSingleNode("RootNode");
+            cadConfig.Load(configpath);
+            rootNode = cadConfig.SelectSingleNode("RootNode");
             DTE2 dte = null;
             object obj = null;
             Type type = null;
@@ -547,10 +547,10 @@ namespace CadDraw
                     {
                         continue;
                     }
-                    dynamic cadCorlor;
-                    cadCorlor = AcadApp.GetInterfaceObject("AutoCAD.AcCmColor.19");
+                    dynamic cadColor;
+                    cadColor = AcadApp.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     //创建色彩对象, 每个CAD版本的颜色对象需要动态创建。
-                    AcadAcCmColor color = (AcadAcCmColor)cadCorlor;
+                    AcadAcCmColor color = (AcadAcCmColor)cadColor;
                     color.SetRGB(0, 0, 255);
                     foreach (Model.Object val in item.Object)
                     {
@@ -688,10 +688,10 @@ namespace CadDraw
                 {
                     AcadLayer ZbLayer = doc.Layers.Add("标注");
 
-                    dynamic cadCorlor;
-                    cadCorlor = doc.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
+                    dynamic cadColor;
+                    cadColor = doc.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     //创建色彩对象, 每个CAD版本的颜色对象需要动态创建。
-                    AcadAcCmColor colorZB = (AcadAcCmColor)cadCorlor;
+                    AcadAcCmColor colorZB = (AcadAcCmColor)cadColor;
                     colorZB.SetRGB(255, 0, 0);
                     ZbLayer.TrueColor = (AcadAcCmColor)colorZB;
                     doc.ActiveLayer = ZbLayer;

@@ -1304,20 +1304,20 @@ namespace CadDraw
                     double height = he != null ? he.InnerText != "" ? Convert.ToDouble(he.InnerText) : TextSize : TextSize;
                     string exphandle = node1.SelectSingleNode("Exp").InnerText;
                     string name = node1.SelectSingleNode("Name").InnerText;
-                    string visiable = node1.SelectSingleNode("Visable").InnerText;
+                    string visible = node1.SelectSingleNode("Visable").InnerText;
                     // Visable "1" means the field is skipped. X, Y, Split, Exp, Name, Visable,
                     // Default and Type must all exist, or the whole text-field block stops at the
                     // first missing one.
-                    if (visiable == "1") continue;
+                    if (visible == "1") continue;
                     string exp = node1.SelectSingleNode("Default").InnerText;
                     string type = node1.SelectSingleNode("Type").InnerText;
                     string noteText = "";
                     noteText = BuiltMethod.GetViewContent(dataDoc, exphandle, split);
                     // The value found through the Exp handle wins. The Default text is used only
                     // when that lookup returns an empty string.
-                    AutoCAD.AcadMText acadNored = acadpaperspace.AddMText(noteAsk, width, noteText == "" ? exp : noteText);
-                    acadNored.Height = height;
-                    acadNored.Update();
+                    AutoCAD.AcadMText acadNote = acadpaperspace.AddMText(noteAsk, width, noteText == "" ? exp : noteText);
+                    acadNote.Height = height;
+                    acadNote.Update();
                 }
                 XmlNode codeNote = rootNode.SelectSingleNode("QRCode");
                 if (codeNote != null)

@@ -341,7 +341,7 @@ namespace CadDraw
 
                                 // Side panels outside drawers feed the horizontal gap pass for
                                 // non-tatami cabinets and are also handed to cxComposeObj as
-                                // CPanleList.
+                                // CPanelList.
                                 if (data.Name.Contains("侧板") && !singleGroup.GoodsType.Contains("抽屉"))
                                 {
                                     side.Add(data);
@@ -1400,7 +1400,7 @@ namespace CadDraw
                     cxComposeObj composeObj = new cxComposeObj(composeGroup, az, false);
                     composeObj.AcadDoc = oDoc;
 
-                    composeObj.CPanleList = side;
+                    composeObj.CPanelList = side;
                     composeObj.SpecialPanelJGJ = PanelList;
                     composeObj.JGJsingle = jgjsinglegroup;
                     composeObj.ComposeGroupList = group;

@@ -282,7 +282,7 @@ namespace CadDraw
             }
             else
             {
-                string naem = Path.GetFileNameWithoutExtension(XMLpath);
+                string name = Path.GetFileNameWithoutExtension(XMLpath);
                 XmlDocument dataDoc = new XmlDocument();
                 dataDoc.Load(XMLpath);
                 string outputpath = OutPutPath;
@@ -290,7 +290,7 @@ namespace CadDraw
                 outputpath = directory == null ? outputpath : directory;
                 string currenttimeName = DateTime.Now.ToString("yyyyMMddHHmmss");
                 //生成的cad
-                string fileOutPath = outputpath + "\\" + naem;
+                string fileOutPath = outputpath + "\\" + name;
                 //排柜使用3视图实时预览构造的新3视图文件夹
                 if (directory != null && Convert.ToBoolean(rootNode.SelectSingleNode("./AutoSaveCad").InnerText))
                 {
@@ -380,19 +380,19 @@ namespace CadDraw
                     }
                     // Numbering starts at 1 and is incremented before the first file, so drawings
                     // in this mode begin at "-2".
-                    int outputInedx = 1;
+                    int outputIndex = 1;
                     //榻榻米
                     if (dict["TaTaMi"].Count > 0)
                     {
-                        outputInedx++;
-                        string tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputInedx) + ".dwg";
+                        outputIndex++;
+                        string tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputIndex) + ".dwg";
                         ServerCADdraw(XMLpath, AcadApp, tempPath, true, false, configpath, dict["TaTaMi"]);
                     }
                     //墙柜
                     if (dict["NearWall"].Count > 0)
                     {
-                        outputInedx++;
-                        string tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputInedx) + ".dwg";
+                        outputIndex++;
+                        string tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputIndex) + ".dwg";
                         // One drawing per distinct wall id. After the loop the index is stepped
                         // back once, because it is incremented both before the block and after
                         // each file.
@@ -400,28 +400,28 @@ namespace CadDraw
                         foreach (string nearWall in wallId)
                         {
                             List<ComposeGroup> wallGroup = dict["NearWall"].Where(a => a.NearWall == nearWall).ToList();
-                            tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputInedx) + ".dwg";
-                            outputInedx++;
+                            tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputIndex) + ".dwg";
+                            outputIndex++;
                             ServerCADdraw(XMLpath, AcadApp, tempPath, true, false, configpath, wallGroup);
                         }
                         // For example, starting at 1 with two walls, files "-2" and "-3" are
                         // written and the index ends at 3, so the next block starts at "-4".
-                        outputInedx--;
+                        outputIndex--;
                     }
                     //单体柜
                     if (dict["SingleCompose"].Count > 0)
                     {
-                        outputInedx++;
+                        outputIndex++;
                         string tempPath;
                         for (int index1 = 0; index1 < dict["SingleCompose"].Count; index1++)
                         {
                             List<ComposeGroup> singlegroup = new List<ComposeGroup>();
                             singlegroup.Add(dict["SingleCompose"][index1]);
-                            tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputInedx) + ".dwg";
-                            outputInedx++;
+                            tempPath = fileOutPath + "\\" + Path.GetFileNameWithoutExtension(XMLpath) + "-" + Convert.ToString(outputIndex) + ".dwg";
+                            outputIndex++;
                             ServerCADdraw(XMLpath, AcadApp, tempPath, true, false, configpath, singlegroup);
                         }
-                        outputInedx--;
+                        outputIndex--;
                     }
                     #endregion
                 }

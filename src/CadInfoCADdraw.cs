@@ -174,7 +174,7 @@ namespace CadDraw
                 string GuiJiWord = "";//柜体支撑板门在
                 string TongHuaWord = "";
                 string AllWord = "";
-                List<Model.Object> SpecialItemPanleList = new List<Model.Object>();
+                List<Model.Object> SpecialItemPanelList = new List<Model.Object>();
 
                 // The first group sets the reference frame, so GroupList must hold at least one
                 // group. An empty list throws here.
@@ -379,11 +379,11 @@ namespace CadDraw
                             try
                             {
                                 // Shaped panels (shapedata with a Shape) of cabinets, excluding
-                                // 脚线, and of 中横板 and 中竖板 go into SpecialItemPanleList.
+                                // 脚线, and of 中横板 and 中竖板 go into SpecialItemPanelList.
                                 if ((GroupObject.GoodsType == "柜体" && (Object.Transform.shapedata != null && !Object.Name.Contains("脚线"))) || (GroupObject.GoodsType == "中横板" && Object.Transform.shapedata != null) || (GroupObject.GoodsType == "中竖板" && Object.Transform.shapedata != null))
                                 {
                                     if (Object.Transform.Shape != null)
-                                        SpecialItemPanleList.Add(Object);
+                                        SpecialItemPanelList.Add(Object);
 
                                 }
                                 // A drawer object that has a DrawerFace and a name containing 抽面
@@ -479,13 +479,13 @@ namespace CadDraw
                                 // Group.Objects, and only then is Draw called.
                                 if (Object.cclass == "panel" || Object.cclass == "tilemodel")
                                 {
-                                    CadDraw.Method.cxPartPanel PartPanle = new CadDraw.Method.cxPartPanel(Object);
-                                    PartPanle.AcadDoc = AcadDoc;
-                                    PartPanle.Parent = Group;
-                                    PartPanle.ColorSetNode = ColorSetNode;
-                                    PartPanle.GoodsType = GroupObject.GoodsType;
-                                    Group.Objects.Add(PartPanle);
-                                    PartPanle.Draw();
+                                    CadDraw.Method.cxPartPanel PartPanel = new CadDraw.Method.cxPartPanel(Object);
+                                    PartPanel.AcadDoc = AcadDoc;
+                                    PartPanel.Parent = Group;
+                                    PartPanel.ColorSetNode = ColorSetNode;
+                                    PartPanel.GoodsType = GroupObject.GoodsType;
+                                    Group.Objects.Add(PartPanel);
+                                    PartPanel.Draw();
                                 }
                                 else if (Object.cclass == "loftframe")
                                 {
@@ -509,13 +509,13 @@ namespace CadDraw
                                 {
                                     // Model parts also get the group's relative angle, its local
                                     // origin and the Terminal setting from the config.
-                                    CadDraw.Method.cxPartModel PartModle = new CadDraw.Method.cxPartModel(Object, GroupObject.GoodsType, GroupObject, Rote, yuanzu, rootNode.SelectSingleNode("./Terminal").InnerText);
-                                    PartModle.AcadDoc = AcadDoc;
-                                    PartModle.Parent = Group;
-                                    PartModle.ColorSetNode = ColorSetNode;
-                                    PartModle.GoodsType = GroupObject.GoodsType;
-                                    Group.Objects.Add(PartModle);
-                                    PartModle.Draw();
+                                    CadDraw.Method.cxPartModel PartModel = new CadDraw.Method.cxPartModel(Object, GroupObject.GoodsType, GroupObject, Rote, yuanzu, rootNode.SelectSingleNode("./Terminal").InnerText);
+                                    PartModel.AcadDoc = AcadDoc;
+                                    PartModel.Parent = Group;
+                                    PartModel.ColorSetNode = ColorSetNode;
+                                    PartModel.GoodsType = GroupObject.GoodsType;
+                                    Group.Objects.Add(PartModel);
+                                    PartModel.Draw();
                                 }
                                 else if (Object.cclass == "loft")
                                 {
@@ -1941,7 +1941,7 @@ namespace CadDraw
                             Composeobj = new CadDraw.Method.cxComposeObj(GroupInfo, tempkai, false);
                         }
                         Composeobj.AcadDoc = AcadDoc;
-                        Composeobj.CPanleList = CPanelList;
+                        Composeobj.CPanelList = CPanelList;
                         Composeobj.SpecialPanelJGJ = SpecialPanelJGJ;
                         Composeobj.JGJsingle = JGJsingle;
                         Composeobj.ComposeGroupList = GroupList;

@@ -376,18 +376,18 @@ namespace CadDraw.Method
         /// <summary>
         /// 计算pos在给定原点orgin和角度angle的局部坐标系
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="pos0"></param>
         /// <param name="pos"></param>
-        public static void getLocal(double[] orgin, double angle, double[] pos0, double[] pos)
+        public static void getLocal(double[] origin, double angle, double[] pos0, double[] pos)
         {
-            // The placement matrix moves to orgin and rotates about Z. Its inverse maps the world
+            // The placement matrix moves to origin and rotates about Z. Its inverse maps the world
             // point pos0 back into that local frame, and the result is written into pos. angle is
             // in degrees.
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             double[,] resultMatrix = new double[4, 4];
             MatrixMethod.getInverse(MyMatrix, resultMatrix);
@@ -397,17 +397,17 @@ namespace CadDraw.Method
         /// <summary>
         /// 三维盒子旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, Acad3DSolid box1)
+        public static void RotateMethod(double[] origin, double angle, Acad3DSolid box1)
         {
-            // Translation to orgin plus a Z rotation in degrees, followed by a second transform
+            // Translation to origin plus a Z rotation in degrees, followed by a second transform
             // built by makeIdentity1. Both are applied in this order, so swapping them changes
             // where the solid ends up.
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -419,11 +419,11 @@ namespace CadDraw.Method
         /// This overload also rotates about X and Y by ax and ay, in degrees, and applies no second
         /// transform.
         /// </summary>
-        public static void RotateMethod(double[] orgin, double angle, Acad3DSolid box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, Acad3DSolid box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }
@@ -431,14 +431,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 点旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="p"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadPoint p)
+        public static void RotateMethod(double[] origin, double angle, AcadPoint p)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             p.TransformBy(MyMatrix);
 
@@ -450,14 +450,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 块参照旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadBlockReference box1, bool mirror = true)
+        public static void RotateMethod(double[] origin, double angle, AcadBlockReference box1, bool mirror = true)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
             if (mirror)
@@ -471,11 +471,11 @@ namespace CadDraw.Method
         /// With ax and ay given, the call binds here instead of to the mirror overload. This
         /// overload applies no second transform.
         /// </summary>
-        public static void RotateMethod(double[] orgin, double angle, AcadBlockReference box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, AcadBlockReference box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }
@@ -483,14 +483,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 文字旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadText box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, AcadText box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }
@@ -498,14 +498,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 多段线旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadLWPolyline box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, AcadLWPolyline box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }
@@ -513,14 +513,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 标注旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadDimAligned[] box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, AcadDimAligned[] box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             for (int i = 0; i < box1.Length; i++)
             {
@@ -531,14 +531,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 三维多段线旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, Acad3DPolyline box1, double ax = 0, double ay = 0)
+        public static void RotateMethod(double[] origin, double angle, Acad3DPolyline box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }
@@ -546,14 +546,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 块参照旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadBlockReference box1)
+        public static void RotateMethod(double[] origin, double angle, AcadBlockReference box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -565,14 +565,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 多段线旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotatePline(double[] orgin, double angle, AcadLWPolyline box1)
+        public static void RotatePline(double[] origin, double angle, AcadLWPolyline box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -584,14 +584,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 标注旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadDimAligned box1)
+        public static void RotateMethod(double[] origin, double angle, AcadDimAligned box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -603,14 +603,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 梯形线旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadLine box1)
+        public static void RotateMethod(double[] origin, double angle, AcadLine box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -621,14 +621,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 圆旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateMethod(double[] orgin, double angle, AcadCircle box1)
+        public static void RotateMethod(double[] origin, double angle, AcadCircle box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -640,11 +640,11 @@ namespace CadDraw.Method
         /// <summary>
         /// 文字生成后旋转并镜像
         /// </summary>
-        public static void RotateMethod(double[] orgin, double angle, AcadText box1)
+        public static void RotateMethod(double[] origin, double angle, AcadText box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -653,11 +653,11 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix1);
         }
 
-        public static void RotateMethod(double[] orgin, double angle, AcadMText box1)
+        public static void RotateMethod(double[] origin, double angle, AcadMText box1)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, 0.0, 0.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
 
@@ -1137,17 +1137,17 @@ namespace CadDraw.Method
             try
             {
                 AcadLayers lyrs = AcadDoc.Layers;
-                bool isExsit = true;
+                bool exists = true;
                 foreach (AcadLayer lyr in lyrs)
                 {
                     if (lyr.Name == LayerName)
                     {
-                        isExsit = false;
+                        exists = false;
                         AcadDoc.ActiveLayer = lyr;
                         break;
                     }
                 }
-                if (isExsit)
+                if (exists)
                 {
                     AcadLayer lyr = AcadDoc.Layers.Add(LayerName);
                     AcadDoc.ActiveLayer = lyr;
@@ -1164,11 +1164,11 @@ namespace CadDraw.Method
         /// 根据排版组合，创建开孔辅助线，可分为组合大板排版辅助线、铝蜂巢板块排版辅助线和块件排版辅助线
         /// </summary>
         /// <param name="AcadDoc"></param>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="ob"></param>
         /// <param name="fx">辅助线放置面</param>
         /// <param name="MapDir">图形方向</param>
-        public static void DrillMethod(AcadDocument AcadDoc, double[] orgin, Model.Object ob, int fx, string MapDir)
+        public static void DrillMethod(AcadDocument AcadDoc, double[] origin, Model.Object ob, int fx, string MapDir)
         {
             try
             {
@@ -1391,11 +1391,11 @@ namespace CadDraw.Method
         /// 块件三维视图开孔辅助线
         /// </summary>
         /// <param name="AcadDoc"></param>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="ob"></param>
         /// <param name="fx">辅助线放置方位，1前，2左，3右，4上，5下</param>
         /// <param name="MapDir">视图排版方向</param>
-        public static void DrillMethod(AcadDocument AcadDoc, double[] orgin, Model.Object ob, Acad3DSolid box1, int fx, string MapDir)
+        public static void DrillMethod(AcadDocument AcadDoc, double[] origin, Model.Object ob, Acad3DSolid box1, int fx, string MapDir)
         {
             try
             {
@@ -1743,14 +1743,14 @@ namespace CadDraw.Method
         /// <summary>
         /// 块件三维模型旋转angle角度
         /// </summary>
-        /// <param name="orgin"></param>
+        /// <param name="origin"></param>
         /// <param name="angle"></param>
         /// <param name="box1"></param>
-        public static void RotateModel(double[] orgin, double angle, AcadBlockReference box1, double ax = 0, double ay = 0)
+        public static void RotateModel(double[] origin, double angle, AcadBlockReference box1, double ax = 0, double ay = 0)
         {
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
-            MatrixMethod.setTranslation(MyMatrix, orgin[0], orgin[1], orgin[2]);
+            MatrixMethod.setTranslation(MyMatrix, origin[0], origin[1], origin[2]);
             MatrixMethod.setRotationRadians(MyMatrix, Math.PI * ax / 180.0, Math.PI * ay / 180.0, Math.PI * angle / 180.0);
             box1.TransformBy(MyMatrix);
         }

@@ -12,7 +12,7 @@ namespace CadDraw.Method
     /// </summary>
     public class cxComposeObj : Model.cxObjectPart
     {
-        public List<Model.Object> CPanleList;
+        public List<Model.Object> CPanelList;
         /// <summary>
         /// 酒格架
         /// </summary>
@@ -55,7 +55,7 @@ namespace CadDraw.Method
         public int dwtcount = 1;
         public bool loftface = false;
 
-        public double[] orgin = new double[3];
+        public double[] origin = new double[3];
 
         /// <summary>
         /// 组合类
@@ -70,9 +70,9 @@ namespace CadDraw.Method
             Awidth = Convert.ToDouble(compose.Transform.width);
             Alength = Convert.ToDouble(compose.Transform.length);
             Aheight = Convert.ToDouble(compose.Transform.height);
-            orgin[0] = Convert.ToDouble(compose.Transform.x);
-            orgin[1] = Convert.ToDouble(compose.Transform.y);
-            orgin[2] = Convert.ToDouble(compose.Transform.z);
+            origin[0] = Convert.ToDouble(compose.Transform.x);
+            origin[1] = Convert.ToDouble(compose.Transform.y);
+            origin[2] = Convert.ToDouble(compose.Transform.z);
             // 如果组合的角度不符合要求的，需要重新转型
             if(state){
                 // An angle that is not a multiple of 90 is negated, for example 30 becomes -30. A
@@ -124,9 +124,9 @@ namespace CadDraw.Method
             objDimAligned1.ScaleFactor = 20;
             objDimAligned1.PrimaryUnitsPrecision = AcDimPrecision.acDimPrecisionZero;
             // Every dimension and helper line is built in the unrotated group frame, then turned
-            // about orgin by angle. A new entity added here needs the same call or it will not
+            // about origin by angle. A new entity added here needs the same call or it will not
             // line up with the rest.
-            BuiltMethod.RotateMethod(orgin, angle, objDimAligned1);   
+            BuiltMethod.RotateMethod(origin, angle, objDimAligned1);   
             // 加个辅助线
             
             double[] underPoint1 = new double[3];
@@ -134,11 +134,11 @@ namespace CadDraw.Method
             // extension drops 100 down to the unit.
             Model.SetPoint.ConvertPoint(px1, py1, 0 + Aheight, underPoint1);
             AcadLine line1 = AcadDoc.ModelSpace.AddLine(LpTwoPropos, underPoint1);
-            BuiltMethod.RotateMethod(orgin, angle, line1);
+            BuiltMethod.RotateMethod(origin, angle, line1);
             double[] underPoint2 = new double[3];
             Model.SetPoint.ConvertPoint(px1+pw, py1, 0 + Aheight, underPoint2);
             AcadLine line2 = AcadDoc.ModelSpace.AddLine(PointText1, underPoint2);
-            BuiltMethod.RotateMethod(orgin, angle, line2);
+            BuiltMethod.RotateMethod(origin, angle, line2);
             // 高度的索引尺寸
             Model.SetPoint.ConvertPoint(px1-150, py1, 0, LpTwoPropos);
             Model.SetPoint.ConvertPoint(px1-150, py1, 0 + Aheight, PointText1);
@@ -147,17 +147,17 @@ namespace CadDraw.Method
             AcadDimAligned objDimAligned2 = AcadDoc.ModelSpace.AddDimAligned(LpTwoPropos, PointText1, PointText2);
             objDimAligned2.ScaleFactor = 20;
             objDimAligned2.PrimaryUnitsPrecision = AcDimPrecision.acDimPrecisionZero;
-            BuiltMethod.RotateMethod(orgin, angle, objDimAligned2);
+            BuiltMethod.RotateMethod(origin, angle, objDimAligned2);
             // 加个辅助线
             double[] underPoint11 = new double[3];
             Model.SetPoint.ConvertPoint(px1, py1, 0, underPoint11);
             AcadLine line11 = AcadDoc.ModelSpace.AddLine(LpTwoPropos, underPoint11);
-            BuiltMethod.RotateMethod(orgin, angle, line11);
+            BuiltMethod.RotateMethod(origin, angle, line11);
             double[] underPoint22 = new double[3];
 
             Model.SetPoint.ConvertPoint(px1, py1, 0 + Aheight, underPoint22);
             AcadLine line22 = AcadDoc.ModelSpace.AddLine(PointText1, underPoint22);
-            BuiltMethod.RotateMethod(orgin, angle, line22);
+            BuiltMethod.RotateMethod(origin, angle, line22);
             // The following plan dimensions are drawn in the top view.
             AcadDoc.SendCommand("-view _top ");
             // 绘制平面尺寸
@@ -173,16 +173,16 @@ namespace CadDraw.Method
             objDimAligned11.ScaleFactor = 20;
             objDimAligned11.PrimaryUnitsPrecision = AcDimPrecision.acDimPrecisionZero;
 
-            BuiltMethod.RotateMethod(orgin, angle, objDimAligned11);
+            BuiltMethod.RotateMethod(origin, angle, objDimAligned11);
             // 加个辅助线
             double[] underPoint111 = new double[3];
             Model.SetPoint.ConvertPoint(px1, py1, 0, underPoint111);
             AcadLine line111 = AcadDoc.ModelSpace.AddLine(LpTwoPropos1, underPoint111);
-            BuiltMethod.RotateMethod(orgin, angle, line111);
+            BuiltMethod.RotateMethod(origin, angle, line111);
             double[] underPoint222 = new double[3];
             Model.SetPoint.ConvertPoint(px1+pw, py1, 0, underPoint222);
             AcadLine line222 = AcadDoc.ModelSpace.AddLine(PointText11, underPoint222);
-            BuiltMethod.RotateMethod(orgin, angle, line222);
+            BuiltMethod.RotateMethod(origin, angle, line222);
             // 高度的索引尺寸
             Model.SetPoint.ConvertPoint(px1 - 150, py1, 0, LpTwoPropos1);
             Model.SetPoint.ConvertPoint(px1 - 150, py1 + pd, 0, PointText11);
@@ -191,17 +191,17 @@ namespace CadDraw.Method
             AcadDimAligned objDimAligned21 = AcadDoc.ModelSpace.AddDimAligned(LpTwoPropos1, PointText11, PointText21);
             objDimAligned21.ScaleFactor = 20;
             objDimAligned21.PrimaryUnitsPrecision = AcDimPrecision.acDimPrecisionZero;
-            BuiltMethod.RotateMethod(orgin, angle, objDimAligned21);
+            BuiltMethod.RotateMethod(origin, angle, objDimAligned21);
             // 加个辅助线
             double[] underPoint211 = new double[3];
             Model.SetPoint.ConvertPoint(px1, py1, 0, underPoint211);
             AcadLine line211 = AcadDoc.ModelSpace.AddLine(LpTwoPropos1, underPoint211);
-            BuiltMethod.RotateMethod(orgin, angle, line211);
+            BuiltMethod.RotateMethod(origin, angle, line211);
             double[] underPoint221 = new double[3];
 
             Model.SetPoint.ConvertPoint(px1, py1+pd, 0, underPoint221);
             AcadLine line221 = AcadDoc.ModelSpace.AddLine(PointText11, underPoint221);
-            BuiltMethod.RotateMethod(orgin, angle, line221);
+            BuiltMethod.RotateMethod(origin, angle, line221);
             #region 插入钢材酒格架
             // One try covers all racks. An exception from any rack skips every rack after it, and
             // the message box below is the only report.
@@ -215,7 +215,7 @@ namespace CadDraw.Method
                     for (int iii = 0; iii < JGJsingle.Count; iii++)
                     {
                         // 遍历单挂
-                        string basemane = JGJsingle[iii].Name;
+                        string basename = JGJsingle[iii].Name;
                         double width = Convert.ToDouble(JGJsingle[iii].Transform.width);
                         double height = Convert.ToDouble(JGJsingle[iii].Transform.height);
                         double length = Convert.ToDouble(JGJsingle[iii].Transform.length);
@@ -269,9 +269,9 @@ namespace CadDraw.Method
                                 Model.Transform t1 = cObject.Transform;
                                 // Before any branch runs, the position defaults to the group
                                 // origin. Each branch replaces it with the part's own coordinates.
-                                double x = 0 + orgin[0];
-                                double y = 0 + orgin[1];
-                                double z = 0 + orgin[2];
+                                double x = 0 + origin[0];
+                                double y = 0 + origin[1];
+                                double z = 0 + origin[2];
                                 AcadLWPolyline polylineBox = null;// 初始化
                                 Acad3DSolid solidbox = null;
                                 string shapedata = t1.shapedata;// 达到自定义的断面
@@ -315,40 +315,40 @@ namespace CadDraw.Method
                                     // The outline is the rectangle 0,0 / length1,0 /
                                     // length1,width1 / 0,width1. The loops below close it back to
                                     // the first corner, so each of the 4 edges gets a dimension.
-                                    double[] ponits = { 0.0, 0.0, length1, 0.0, length1, width1, 0.0, width1 };
+                                    double[] points = { 0.0, 0.0, length1, 0.0, length1, width1, 0.0, width1 };
                                     solidbox = newAcadDocument.ModelSpace.AddBox(width2P, width1, length1, height1);
                                     // 序号
                                     int n1 = 0;
                                     int n2 = 0;
                                     // 统计标注的数量
-                                    for (int i = 0; i < ponits.Length; i = i + 2)
+                                    for (int i = 0; i < points.Length; i = i + 2)
                                     {
-                                        if (i + 2 >= ponits.Length)
+                                        if (i + 2 >= points.Length)
                                         {
-                                            i += ponits.Length;
+                                            i += points.Length;
                                         }
                                         n2++;
                                     }
                                     dim = new AcadDimAligned[n2];
                                     int n4 = 0;
                                     // 获取实体的坐标
-                                    for (int i = 0; i < ponits.Length; i = i + 2)
+                                    for (int i = 0; i < points.Length; i = i + 2)
                                     {
                                         double[] LpTwoPropos2 = new double[3];
                                         double[] PointText31 = new double[3];
                                         double[] PointText41 = new double[3];
 
-                                        double px11 = ponits[i];
-                                        double py11 = ponits[i + 1];
+                                        double px11 = points[i];
+                                        double py11 = points[i + 1];
                                         double px21 = 0.0;
                                         double py21 = 0.0;
-                                        if (i + 2 < ponits.Length)
+                                        if (i + 2 < points.Length)
                                         {
-                                            px21 = ponits[i + 2];
-                                            py21 = ponits[i + 3];
+                                            px21 = points[i + 2];
+                                            py21 = points[i + 3];
                                         }
                                         else
-                                        { px21 = ponits[0]; py21 = ponits[1]; i += ponits.Length; }
+                                        { px21 = points[0]; py21 = points[1]; i += points.Length; }
                                         Model.SetPoint.ConvertPoint(px11, py11, 0, LpTwoPropos2);// 标记宽度
                                         
                                         Model.SetPoint.ConvertPoint(px21, py21, 0, PointText31);
@@ -756,7 +756,7 @@ namespace CadDraw.Method
                                             BuiltMethod.RotateMethod(LoftBase, az, loftLine, ax, ay);
                                             BuiltMethod.RotateMethod(LoftBase, az, dim, ax, ay);
                                             loftLine.Move(LoftBase, LoftPos);
-                                            BuiltMethod.RotatePline(orgin, angle, loftLine);
+                                            BuiltMethod.RotatePline(origin, angle, loftLine);
                                         }
                                     }
                                     catch (System.Exception ex)
@@ -1042,7 +1042,7 @@ namespace CadDraw.Method
                                     target[1] = ((maxPoint2 as double[])[1] + (minPoint2 as double[])[1]) / 2;
                                     target[2] = z;
                                     solidbox.Move(bottomCenter, target);
-                                    BuiltMethod.RotateMethod(orgin, angle, solidbox);
+                                    BuiltMethod.RotateMethod(origin, angle, solidbox);
                                 }
                                 #endregion
                                 #region 横铁
@@ -1870,7 +1870,7 @@ namespace CadDraw.Method
                                     // The sweep result is centred on width2P, the part box centre,
                                     // before the group angle is applied.
                                     solidbox.Move(center, width2P);
-                                    BuiltMethod.RotateMethod(orgin, angle, solidbox);
+                                    BuiltMethod.RotateMethod(origin, angle, solidbox);
                                 }
                                 #endregion
                                 string gc = "";
@@ -1969,7 +1969,7 @@ namespace CadDraw.Method
                         MText[0] = 300 + width + 100;
                         MText[1] = height / 2 ;
                         MText[2] = 0;
-                        AcadText text1 = newAcadDocument.ModelSpace.AddText(basemane + ": ", MText, 25);
+                        AcadText text1 = newAcadDocument.ModelSpace.AddText(basename + ": ", MText, 25);
                         AcadAcCmColor newcolor = newAcadDocument.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
                         newcolor.SetRGB(0, 0, 0);
                         text1.TrueColor = newcolor;

@@ -806,7 +806,7 @@ namespace CadDraw.Method
                     else if (Face == 3)
                     {
                         center[0] = startpoint[0] - Depth / 2;
-                        double wideth1 = Math.Abs(endpoint[1] - startpoint[1]);
+                        double width1 = Math.Abs(endpoint[1] - startpoint[1]);
                         double height1 = Math.Abs(endpoint[2] - startpoint[2]);
                         solid = AcadDoc.ModelSpace.AddBox(center, Depth, Length, Diam);
                     }

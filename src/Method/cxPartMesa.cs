@@ -69,7 +69,7 @@ namespace CadDraw.Method
         public int closed = 0;
 
 
-        public double[] orgin = new double[3];
+        public double[] origin = new double[3];
 
 
         //设计图纸各位置点
@@ -89,11 +89,11 @@ namespace CadDraw.Method
             closed = obj.Transform.closed;                                //截面 是否封闭          
             Side = obj.Transform.Side;                                        //1内墙面    2 外墙面 3分隔墙 
             Sect = obj.Sect;
-            // orgin is the group's position and is used by getTransform to place every entity this
+            // origin is the group's position and is used by getTransform to place every entity this
             // part draws.
-            orgin[0] = Convert.ToDouble(compose.Transform.x);
-            orgin[1] = (Convert.ToDouble(compose.Transform.y));
-            orgin[2] = (Convert.ToDouble(compose.Transform.z));
+            origin[0] = Convert.ToDouble(compose.Transform.x);
+            origin[1] = (Convert.ToDouble(compose.Transform.y));
+            origin[2] = (Convert.ToDouble(compose.Transform.z));
             //角度
             angle = angle1;
 
@@ -185,7 +185,7 @@ namespace CadDraw.Method
             detailCurve.Closed = true;
             detailCurve.LinetypeScale = 1;
             // Points are drawn in part coordinates first and then moved into place with the part's
-            // transform, which uses orgin and angle.
+            // transform, which uses origin and angle.
             detailCurve.TransformBy(this.getTransform());
 
             string path = "F:\\1Auser工作\\台面下单工具开发需求\\CBA-01.dwg";
@@ -213,15 +213,15 @@ namespace CadDraw.Method
             // measures.
             PointF return_vector = CalHelper.Cal_LineCenterPoint(startVector, endVector, 20);
 
-            double[] ExtLine = new double[3], DimLine = new double[3], TextPostition = new double[3];
+            double[] ExtLine = new double[3], DimLine = new double[3], TextPosition = new double[3];
 
             SetPoint.ConvertPoint(Convert.ToDouble(startPT.X - return_vector.X), Convert.ToDouble(startPT.Y + return_vector.Y), 0, ExtLine);
 
             SetPoint.ConvertPoint(Convert.ToDouble(endPT.X - return_vector.X), Convert.ToDouble(endPT.Y + return_vector.Y), 0, DimLine);
 
-            SetPoint.ConvertPoint(Convert.ToDouble(startPT.X - return_vector.X), Convert.ToDouble(startPT.Y + return_vector.Y), 0, TextPostition);
+            SetPoint.ConvertPoint(Convert.ToDouble(startPT.X - return_vector.X), Convert.ToDouble(startPT.Y + return_vector.Y), 0, TextPosition);
 
-            AcadDimAligned dimline = AcadDoc.ModelSpace.AddDimAligned(ExtLine, DimLine, TextPostition);
+            AcadDimAligned dimline = AcadDoc.ModelSpace.AddDimAligned(ExtLine, DimLine, TextPosition);
             // ScaleFactor 20 enlarges the text and arrows so they can be read at the drawing's
             // scale. Precision zero shows the length as a whole number.
             dimline.ScaleFactor = 20;

@@ -89,7 +89,7 @@ namespace CadDraw.Method
             get;
             set;
         }
-        public double[] orgin
+        public double[] origin
         {
             get;
             set;
@@ -103,7 +103,7 @@ namespace CadDraw.Method
         /// path is re-rooted under the folder from BuiltMethod.GetRgeditMethod. Tatami parts get
         /// their rotation adjusted once, here, instead of on every draw.
         /// </summary>
-        public cxPartModel(Model.Object obj,string goodsTypes, Model.SingleGroup Parent,double angle1, double[] orgin1, string terminal)
+        public cxPartModel(Model.Object obj,string goodsTypes, Model.SingleGroup Parent,double angle1, double[] origin1, string terminal)
             : base()
         {
             base.getPart(obj, this);
@@ -157,7 +157,7 @@ namespace CadDraw.Method
             } 
 
             angle = angle1;
-            orgin = orgin1;
+            origin = origin1;
             if (goodsTypes.Contains("榻榻米"))
             {
                 // A part stood on its side (X or Y at ±90) that is also turned about Z needs
@@ -284,13 +284,13 @@ namespace CadDraw.Method
                 return;
             try
             {
-                // x2, y2, z2 are rotated about orgin by angle to get the world target point.
+                // x2, y2, z2 are rotated about origin by angle to get the world target point.
                 double[] pos = new double[3] { Convert.ToDouble(x2), Convert.ToDouble(y2), Convert.ToDouble(z2) };//转为世界坐标系
 
                 // A temporary point lets BuiltMethod.RotateMethod rotate a coordinate like any
                 // entity. It is deleted once its coordinates are read.
                 AcadPoint ap = AcadDoc.ModelSpace.AddPoint(pos);
-                BuiltMethod.RotateMethod(orgin, angle, ap);
+                BuiltMethod.RotateMethod(origin, angle, ap);
                 pos = ap.Coordinates;
                 ap.Delete();
                 AcadBlockReference br = this.AcadDoc.ModelSpace.InsertBlock(pos, modelfile, 1, 1, 1, 0);
@@ -366,7 +366,7 @@ namespace CadDraw.Method
                 double[] pos = new double[3] { Convert.ToDouble(x2), Convert.ToDouble(y2), Convert.ToDouble(z2) };//转为世界坐标系
 
                 AcadPoint ap = AcadDoc.ModelSpace.AddPoint(pos);
-                BuiltMethod.RotateMethod(orgin, angle, ap);
+                BuiltMethod.RotateMethod(origin, angle, ap);
                 pos = ap.Coordinates;
                 ap.Delete();
                 AcadBlockReference br = this.AcadDoc.ModelSpace.InsertBlock(pos, modelfile, 1, 1, 1, 0);
@@ -482,7 +482,7 @@ namespace CadDraw.Method
                 double[] pos = new double[3] { Convert.ToDouble(x2), Convert.ToDouble(y2), Convert.ToDouble(z2) };//转为世界坐标系
 
                 AcadPoint ap = AcadDoc.ModelSpace.AddPoint(pos);
-                BuiltMethod.RotateMethod(orgin, angle, ap);
+                BuiltMethod.RotateMethod(origin, angle, ap);
                 pos = ap.Coordinates;
                 ap.Delete();
                 AcadBlockReference br = this.AcadDoc.ModelSpace.InsertBlock(pos, modelfile, 1, 1, 1, 0);
@@ -533,14 +533,14 @@ namespace CadDraw.Method
                 if (GoodsType.Contains("榻榻米翻门"))
                     pos[2] = pos[2] + height - Convert.ToDouble(height);
                 // Each hole is built as a separate solid and rotated by the part angle about a
-                // point built from orgin and the hole's own y and z. The holes are not moved with
+                // point built from origin and the hole's own y and z. The holes are not moved with
                 // the block, so they do not follow pos.
                 foreach (Model.Drill hole in DrillData)
                 {
                     cxDrill drill = new cxDrill(hole);
                     drill.AcadDoc = AcadDoc;
                     Acad3DSolid holedr = drill.Draw();
-                    double[] positionHole = new double[3] { orgin[0], orgin[1] + Convert.ToDouble(hole.Transform.y), Convert.ToDouble(hole.Transform.z) - Convert.ToDouble(hole.Transform.z0) };
+                    double[] positionHole = new double[3] { origin[0], origin[1] + Convert.ToDouble(hole.Transform.y), Convert.ToDouble(hole.Transform.z) - Convert.ToDouble(hole.Transform.z0) };
                     BuiltMethod.RotateMethod(positionHole, angle, holedr);
                 }
                 // The block is moved after the holes are drawn. The move does not affect the
