@@ -1969,10 +1969,10 @@ namespace CadDraw.Method
                         MText[0] = 300 + width + 100;
                         MText[1] = height / 2 ;
                         MText[2] = 0;
-                        AcadText text1 = newAcadDocument.ModelSpace.AddText(basename + ": ", MText, 25);
+                        AcadText nameText = newAcadDocument.ModelSpace.AddText(basename + ": ", MText, 25);
                         AcadAcCmColor newcolor = newAcadDocument.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
                         newcolor.SetRGB(0, 0, 0);
-                        text1.TrueColor = newcolor;
+                        nameText.TrueColor = newcolor;
                         // 绘制一个尺寸标注
                         double[] MText1 = new double[3];
                         MText1[0] = 300 + width + 100;
@@ -1999,8 +1999,8 @@ namespace CadDraw.Method
                                 }
                             }
                         }
-                        AcadText text3 = newAcadDocument.ModelSpace.AddText(("宽" + width + " *高" + height + " *深" + length), MText1, 25);
-                        text3.TrueColor = newcolor;
+                        AcadText sizeText = newAcadDocument.ModelSpace.AddText(("宽" + width + " *高" + height + " *深" + length), MText1, 25);
+                        sizeText.TrueColor = newcolor;
 
 
                         // 绘制高度的标注在左边
@@ -2019,9 +2019,9 @@ namespace CadDraw.Method
                         // 3.
                         MText2[1] = 0 + height / 2 + (height.ToString()).Length;
                         MText2[2] = 0;
-                        AcadText text4 = newAcadDocument.ModelSpace.AddText(height+ "", MText2, 30);
+                        AcadText heightText = newAcadDocument.ModelSpace.AddText(height+ "", MText2, 30);
                         newcolor.SetRGB(255, 0, 0);
-                        text4.TrueColor = newcolor;
+                        heightText.TrueColor = newcolor;
                         // 绘制宽度的索引标注
                         Paper[0] = 300 + width;
                         Paper[1] = 0;
@@ -2036,9 +2036,9 @@ namespace CadDraw.Method
                         MText3[0] = 300 +width/2 ;
                         MText3[1] = -60;
                         MText3[2] = 0;
-                        AcadText text5 = newAcadDocument.ModelSpace.AddText(width + "", MText3, 30);
+                        AcadText widthText = newAcadDocument.ModelSpace.AddText(width + "", MText3, 30);
                         newcolor.SetRGB(255, 0, 0);
-                        text5.TrueColor = newcolor;
+                        widthText.TrueColor = newcolor;
 
                         #region 布局视口
                         // 图纸配置
