@@ -613,7 +613,7 @@ namespace CadDraw
                                     // The axis runs through points 160 left and right of the
                                     // centre, so it is parallel to X. Turning by π/2 radians
                                     // stands the circle upright in the XZ plane.
-                                    AdCircle.Rotate3D(basePoint, extrudeVec, 1.5707963267948966);
+                                    AdCircle.Rotate3D(basePoint, extrudeVec, Math.PI / 2);
 
                                     double[] a = { 0, 0, 0 };
                                     // Strips ".0" from the thickness, so "18.0" becomes "18". With
@@ -627,7 +627,7 @@ namespace CadDraw
                                     MyAcadText.Move(a, b);
                                     // The text turns about the same axis as the circle, so it
                                     // stays inside the upright circle.
-                                    MyAcadText.Rotate3D(basePoint, extrudeVec, 1.5707963267948966);
+                                    MyAcadText.Rotate3D(basePoint, extrudeVec, Math.PI / 2);
                                 }
                             }
                         }
@@ -693,7 +693,7 @@ namespace CadDraw
                     //创建色彩对象, 每个CAD版本的颜色对象需要动态创建。
                     AcadAcCmColor colorZB = (AcadAcCmColor)cadColor;
                     colorZB.SetRGB(255, 0, 0);
-                    ZbLayer.TrueColor = (AcadAcCmColor)colorZB;
+                    ZbLayer.TrueColor = colorZB;
                     doc.ActiveLayer = ZbLayer;
                 }
 

@@ -95,7 +95,7 @@ namespace CadDraw
                 {
                     // A new drawing is opened from the chosen template. If this fails, the user is
                     // asked to export again and the method returns with nothing drawn.
-                    AcadDoc = (AcadDocument)AcadApp.Documents.Add(doortemplate);
+                    AcadDoc = AcadApp.Documents.Add(doortemplate);
                     AcadApp.Application.Visible = true;
                     AcadApp.WindowState = AutoCAD.AcWindowState.acMax;
                 }
@@ -117,7 +117,7 @@ namespace CadDraw
                 // hidden window, which is quit at the end only if it was created.
                 LogHelper.WriteLog(typeof(CadDraw.CadInfo), "无法获取到CAD应用程序！" + ex.Message);
                 IsCADrun = _applicationObject != null;
-                AcadDoc = (AcadDocument)AcadApp.Documents.Add(doortemplate);
+                AcadDoc = AcadApp.Documents.Add(doortemplate);
             }
 
             AcadApp.WindowState = AutoCAD.AcWindowState.acMax;
@@ -426,7 +426,7 @@ namespace CadDraw
                                         // which is a 中竖板 or 侧板 is recorded as a main carcass bar.
                                         // The local a = 2 is not used afterwards, and the 抽屉 test
                                         // cannot be true inside a 掩门 branch.
-                                        int a = (int)BuiltMethod.Direction(w, l, h);
+                                        int a = BuiltMethod.Direction(w, l, h);
                                         if (a == 5 && model.Name == "中竖板" || a == 5 && model.Name.Contains("侧板") || a == 5 && sg.GoodsType == "抽屉")
                                         {
                                             a = 2;

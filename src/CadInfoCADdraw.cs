@@ -668,7 +668,7 @@ namespace CadDraw
                                         resulttwo[2] = objresult[2];
                                         // A quarter turn (π/2) about the line through the centre
                                         // parallel to X stands the circle upright in the XZ plane.
-                                        CircleIC.Rotate3D(resultone, resulttwo, 1.5707963267948966);
+                                        CircleIC.Rotate3D(resultone, resulttwo, Math.PI / 2);
 
 
                                         double[] PlaceText = new double[3];
@@ -685,7 +685,7 @@ namespace CadDraw
                                         MoveText[2] = objresult[2];
 
                                         TextIC.Move(PlaceText, MoveText);
-                                        TextIC.Rotate3D(resultone, resulttwo, 1.5707963267948966);
+                                        TextIC.Rotate3D(resultone, resulttwo, Math.PI / 2);
 
 
                                     }
