@@ -547,10 +547,8 @@ namespace CadDraw
                     {
                         continue;
                     }
-                    dynamic cadColor;
-                    cadColor = AcadApp.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     //创建色彩对象, 每个CAD版本的颜色对象需要动态创建。
-                    AcadAcCmColor color = (AcadAcCmColor)cadColor;
+                    AcadAcCmColor color = AcadApp.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     color.SetRGB(0, 0, 255);
                     foreach (Model.Object val in item.Object)
                     {
@@ -688,10 +686,8 @@ namespace CadDraw
                 {
                     AcadLayer ZbLayer = doc.Layers.Add("标注");
 
-                    dynamic cadColor;
-                    cadColor = doc.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     //创建色彩对象, 每个CAD版本的颜色对象需要动态创建。
-                    AcadAcCmColor colorZB = (AcadAcCmColor)cadColor;
+                    AcadAcCmColor colorZB = doc.Application.GetInterfaceObject("AutoCAD.AcCmColor.19");
                     colorZB.SetRGB(255, 0, 0);
                     ZbLayer.TrueColor = colorZB;
                     doc.ActiveLayer = ZbLayer;
