@@ -250,7 +250,7 @@ namespace CadDraw.Method
         /// </summary>
         /// <param name="pt_arrayi"></param>
         /// <returns></returns>
-        public static double get_pline_area1(Position[] pt_arrayi)
+        public static double get_pline_area(Position[] pt_arrayi)
         {
             double area = 0;
             if (pt_arrayi.Length < 3) return 0;
@@ -272,9 +272,9 @@ namespace CadDraw.Method
             return area;
         }
         /// <summary>
-        /// Same signed trapezoid area as get_pline_area1, taken over a list.
+        /// Same signed trapezoid area as the array overload above, taken over a list.
         /// </summary>
-        public static double get_pline_area2(List<Position> pt_arrayi)
+        public static double get_pline_area(List<Position> pt_arrayi)
         {
             double area = 0;
             if (pt_arrayi.Count < 3) return 0;
@@ -304,7 +304,7 @@ namespace CadDraw.Method
             tris[0] = pt1;
             tris[1] = pt2;
             tris[2] = pt3;
-            return get_pline_area1(tris);
+            return get_pline_area(tris);
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace CadDraw.Method
         public static void RotateMethod(double[] origin, double angle, Acad3DSolid box1)
         {
             // Translation to origin plus a Z rotation in degrees, followed by a second transform
-            // built by makeIdentity1. Both are applied in this order, so swapping them changes
+            // built by makeMirrorY. Both are applied in this order, so swapping them changes
             // where the solid ends up.
             double[,] MyMatrix = new double[4, 4];
             MatrixMethod.makeIdentity(MyMatrix);
@@ -412,7 +412,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
         /// <summary>
@@ -443,7 +443,7 @@ namespace CadDraw.Method
             p.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             p.TransformBy(MyMatrix1);
         }
 
@@ -463,7 +463,7 @@ namespace CadDraw.Method
             if (mirror)
             {
                 double[,] MyMatrix1 = new double[4, 4];
-                MatrixMethod.makeIdentity1(MyMatrix1);
+                MatrixMethod.makeMirrorY(MyMatrix1);
                 box1.TransformBy(MyMatrix1);
             }
         }
@@ -558,7 +558,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 
@@ -577,7 +577,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 
@@ -596,7 +596,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 
@@ -615,7 +615,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
         /// <summary>
@@ -633,7 +633,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 
@@ -649,7 +649,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 
@@ -662,7 +662,7 @@ namespace CadDraw.Method
             box1.TransformBy(MyMatrix);
 
             double[,] MyMatrix1 = new double[4, 4];
-            MatrixMethod.makeIdentity1(MyMatrix1);
+            MatrixMethod.makeMirrorY(MyMatrix1);
             box1.TransformBy(MyMatrix1);
         }
 

@@ -28,7 +28,7 @@ namespace CadDraw.Method
         /// 单位矩阵反应D 轴对称
         /// </summary>
         /// <param name="M"></param>
-        public static  void makeIdentity1(double[,] M)
+        public static  void makeMirrorY(double[,] M)
         {
             int i;
             int j;

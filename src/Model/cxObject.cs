@@ -74,7 +74,7 @@ namespace Model
             if (Parent != null)
                 outer = Parent.getTransform();
             else
-                MatrixMethod.makeIdentity1(outer);
+                MatrixMethod.makeMirrorY(outer);
             double[,] r = new double[4, 4];
             for (int i = 0; i < 4; i++)
                 for (int j = 0; j < 4; j++)

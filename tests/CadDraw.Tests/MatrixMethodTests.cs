@@ -30,7 +30,7 @@ namespace CadDraw.Tests
         public void MirrorFlipsOnlyY()
         {
             double[,] m = new double[4, 4];
-            MatrixMethod.makeIdentity1(m);
+            MatrixMethod.makeMirrorY(m);
             Assert.Equal(new double[] { 2, -5, 7 }, Apply(m, 2, 5, 7));
         }
 
