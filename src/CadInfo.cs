@@ -41,7 +41,7 @@ namespace CadDraw
 
         public string SleepTime = null;
 
-        public string IntPutPath = null;
+        public string InputPath = null;
 
         private System.ComponentModel.IContainer components = null;
         public CadInfo()
@@ -108,12 +108,12 @@ namespace CadDraw
 
             // Rpath and Epath are required nodes. LibPath is optional and falls back to an empty
             // string.
-            string IntPutPath = rootNode.SelectSingleNode("./Rpath").InnerText;
+            string InputPath = rootNode.SelectSingleNode("./Rpath").InnerText;
             string OutPutPath = rootNode.SelectSingleNode("./Epath").InnerText;
             string CxmtLibPath = "";
             if (rootNode.SelectSingleNode("./LibPath") != null)
                 CxmtLibPath = rootNode.SelectSingleNode("./LibPath").InnerText;
-            textBox1.Text = IntPutPath;
+            textBox1.Text = InputPath;
             textBox2.Text = OutPutPath;
             textBoxLib.Text = CxmtLibPath;
 
@@ -213,7 +213,7 @@ namespace CadDraw
             string RPath = textBox1.Text;
             string EPath = textBox2.Text;
 
-            IntPutPath = textBox1.Text;
+            InputPath = textBox1.Text;
             OutPutPath = textBox2.Text;
 
             DirectoryInfo di = new DirectoryInfo(RPath);
@@ -319,7 +319,7 @@ namespace CadDraw
 
                 // TerminalFile points at the job's name with an .xml extension in the input
                 // folder.
-                TerminalFile = IntPutPath + "\\" + mtFileName + ".xml";
+                TerminalFile = InputPath + "\\" + mtFileName + ".xml";
 
                 if (File.Exists(sourceFilePath))
                     File.Delete(sourceFilePath);
